@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum JWheelType
+{
+    Front = 1,
+    Back,
+    All
+};
