@@ -16,7 +16,7 @@ static partial class Scenes
         for (int i = 0; i < LevelCount; i++)
         {
             int level = i;
-            Engine.AddScene(level + 2, "Level" + level, () => MainCamera());
+            Engine.AddScene(level + 2, "Level" + level, () => Level(level));
         }
     }
 

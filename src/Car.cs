@@ -1,7 +1,7 @@
 /*
  * The base of the player's car and the ghost. HandleMotor drives the car through its rigidbody: the
- * engine RPM follows the accelerator toward maxRPM, rising at most maxRPMIncrease a step, and the
- * gear turns it into a push along the car's forward. Steering turns the car about its up axis,
+ * engine RPM follows the accelerator toward maxRPM, rising at most maxRPMIncrease a step, the gear
+ * turns it into a wheel speed, and the motor pushes the car along its forward toward that speed. Steering turns the car about its up axis,
  * more as it moves faster. The upgrades bought on the scoreboard for the chosen car are read when
  * the car wakes: runtime lengthens MAX_WINDUP_TIME, speed raises the top RPM, traction the steering.
  */
@@ -28,9 +28,10 @@ public class Car : MonoBehaviour {
 
 	public bool flying;
 
-	// Gear 0 is neutral; the others turn RPM into drive force by their ratio.
+	// Gear 0 is neutral; in the others the wheels turn at RPM / (ratio * rpmPerSpeed) units a second.
 	public float[] gearRatios = { 0.0f, 2.2f, 1.6f, 1.2f, 1.0f };
-	public float enginePower = 0.35f;
+	public float rpmPerSpeed = 100.0f;
+	public float enginePower = 200.0f;
 	public int CurrentGear;
 	public float MotorRPM;
 
@@ -88,7 +89,9 @@ public class Car : MonoBehaviour {
 			return;
 
 		if (CurrentGear > 0) {
-			rigidbody.AddForce(_transform.forward * MotorRPM * gearRatios[CurrentGear] * enginePower);
+			float ratio = gearRatios[CurrentGear];
+			float wheelSpeed = MotorRPM / (ratio * rpmPerSpeed);
+			rigidbody.AddForce(_transform.forward * enginePower * ratio * Mathf.Max(0.0f, wheelSpeed - relativeVelocity.z));
 		}
 
 		// Bicycle model: the turn rate grows with the forward speed and the wheel angle.

@@ -36,9 +36,10 @@ namespace UnityEngine
         // Builds objects that stay out of the scene (prefabs): no messages, not found by the finds.
         public static T Template<T>(Func<T> build)
         {
+            bool outer = BuildingTemplate;
             BuildingTemplate = true;
             try { return build(); }
-            finally { BuildingTemplate = false; }
+            finally { BuildingTemplate = outer; }
         }
 
         // The first scene, as the player (or the editor) opens it: no OnLevelWasLoaded.
