@@ -35,7 +35,10 @@ static partial class Scenes
         points.springLights = Blanks("springLights", 22);
         Art(points);
         Art(Make("IngameUIManager").AddComponent<IngameUIManager>());
-        Art(Make("PauseMenu").AddComponent<PauseMenu>());
+        PauseMenu pause = Make("PauseMenu").AddComponent<PauseMenu>();
+        // The background four buttons high, as its layout places its three buttons in it.
+        pause.background = new Texture2D(1024, 1024) { name = "background" };
+        Art(pause);
         Art(Make("HowToPlay").AddComponent<HowToPlay>());
         Make("AndroidRestart").AddComponent<AndroidRestart>();
         Sign("Pullback_Sign", 0.5f).AddComponent<Pullback_Sign>();

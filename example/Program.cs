@@ -94,13 +94,19 @@ static class Program
         foreach (string l in lines) Console.WriteLine("  " + l);
     }
 
-    // Long texts (the terms) are cut to their start.
-    static string Shorten(string line) { return line.Length > 120 ? line.Substring(0, 117) + "...\"" : line; }
+    // Long texts (the terms) are cut to their start; the rect after them is kept.
+    static string Shorten(string line)
+    {
+        int end = line.LastIndexOf("\" (");
+        return line.Length > 120 ? line.Substring(0, 117) + "..." + (end > 117 ? line.Substring(end) : "\"") : line;
+    }
 
     static string Describe(GameObject go)
     {
         Vector3 p = go.transform.position;
         string text = string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.00}, {2:0.00}, {3:0.00})", Engine.PathOf(go.transform), p.x, p.y, p.z);
+        if (go.renderer != null && !go.renderer.enabled) text += " off"; // a renderer that is switched off
+        if (go.GetComponent<Projector>() != null) text += " projects " + go.transform.forward + " top " + go.transform.up; // where a projector throws its image
         Camera cam = Camera.main;
         if (cam == null) return text;
         Vector3 s = cam.WorldToScreenPoint(p);

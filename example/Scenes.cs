@@ -66,13 +66,18 @@ static partial class Scenes
         AudioSource music = Make("MenuMusic").AddComponent<AudioSource>();
         music.clip = new AudioClip(clip, 30f);
         music.loop = true;
+        music.playOnAwake = false; // MenuMusic starts it, unless the music is off
         music.gameObject.AddComponent<MenuMusic>();
     }
 
     static void Menu()
     {
         MainCamera();
-        MainMenu menu = Art(Make("MainMenu").AddComponent<MainMenu>());
+        MainMenu menu = Make("MainMenu").AddComponent<MainMenu>();
+        // The windows in the proportions their layout scales by (1427 wide, 1932 and 1512 high).
+        menu.settingsWindow = new Texture2D(1427, 1932) { name = "settingsWindow" };
+        menu.howToPlayWindow = new Texture2D(1427, 1512) { name = "howToPlayWindow" };
+        Art(menu);
         menu.restarter = Engine.Template(() => Make("Restarter"));
         menu.restarter.AddComponent<Restarter>();
         GameObject terms = Make("TermsText");
@@ -87,6 +92,8 @@ static partial class Scenes
         MainCamera();
         SelectLevel select = Make("SelectLevel").AddComponent<SelectLevel>();
         select.levels = Blanks("levels", LevelCount);
+        // Wide enough for the five digits placed 270 units in from its left edge.
+        select.totalScoreBox = new Texture2D(640, 256) { name = "totalScoreBox" };
         Art(select);
         Music("menuMusic");
         Make("AndroidRestart").AddComponent<AndroidRestart>();

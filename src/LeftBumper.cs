@@ -1,6 +1,6 @@
 /*
  * A bumper collider that ignores its car's other colliders. For anything but collectibles or boost
- * zones, CollisionStay starts YawBack, which sets steerInput to -1 for about a second whenever the
+ * zones, OnCollisionStay starts YawBack, which sets steerInput to -1 for about a second whenever the
  * car is flying.
  */
 using UnityEngine;
@@ -21,7 +21,7 @@ public class LeftBumper : MonoBehaviour {
 		}	
 	}
 	
-	void CollisionStay (Collision col) {
+	void OnCollisionStay (Collision col) {
 		if (col.gameObject.layer == LayerMask.NameToLayer("Collectible") || col.gameObject.layer == LayerMask.NameToLayer("BoostZone")  ) {
 			return;	
 		}

@@ -767,6 +767,8 @@ public class WindUp : MonoBehaviour {
 		
 		var rs = FindObjectOfType(typeof(Release_Sign)) as Release_Sign;
 		if (rs != null) rs.Move_Out();
+		var sg = FindObjectOfType(typeof(SpawnGhosts)) as SpawnGhosts;
+		if (sg != null) sg.DoSpawn();
 		
 		
 		// Disable the kinematic on the parent part of the car.

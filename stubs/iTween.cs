@@ -19,10 +19,15 @@ public class iTween : MonoBehaviour
     float elapsed;
     EaseType easeType;
     string tweenName;
+    Hashtable moveArgs;
 
-    // Keys x, y, z (an axis not given keeps its value), time, easeType, isLocal, name.
+    // Keys x, y, z (an axis not given keeps its value), time, easeType, isLocal, name. As in
+    // iTween, a move whose arguments equal those of the running move is dropped (calls made every
+    // frame), any other replaces it.
     public static void MoveTo(GameObject target, Hashtable args)
     {
+        iTween running = target.components.OfType<iTween>().FirstOrDefault(t => t.moving && !t.destroyed);
+        if (running != null && running.moveArgs.Count == args.Count && args.Keys.Cast<object>().All(k => Equals(args[k], running.moveArgs[k]))) return;
         bool local = args["isLocal"] != null && Convert.ToBoolean(args["isLocal"]);
         Vector3 from = local ? target.transform.localPosition : target.transform.position;
         iTween tween = Begin(target, true, args["time"] != null ? Convert.ToSingle(args["time"]) : 1f,
@@ -31,6 +36,7 @@ public class iTween : MonoBehaviour
         tween.fromPosition = from;
         tween.toPosition = new Vector3(Axis(args, "x", from.x), Axis(args, "y", from.y), Axis(args, "z", from.z));
         tween.tweenName = args["name"] as string;
+        tween.moveArgs = new Hashtable(args);
     }
 
     public static void ColorTo(GameObject target, Color color, float time)

@@ -26,6 +26,8 @@ namespace UnityEngine
         bool clipPlaying;
         float clipLeft;
         float oneShotLeft;
+        string started;
+        int startedFrame = -1;
 
         public bool isPlaying { get { return clipPlaying || oneShotLeft > 0f; } }
 
@@ -34,11 +36,14 @@ namespace UnityEngine
             if (clip == null) return;
             clipPlaying = true;
             clipLeft = clip.length;
-            Record(clip);
+            started = Record(clip);
+            startedFrame = Engine.frameCount;
         }
 
+        // A start stopped within its own frame is never heard, so it leaves no record.
         public void Stop()
         {
+            if (clipPlaying && startedFrame == Engine.frameCount) Engine.sounds.Remove(started);
             clipPlaying = false;
             oneShotLeft = 0f;
         }
@@ -52,9 +57,18 @@ namespace UnityEngine
             Record(clip);
         }
 
-        void Record(AudioClip started) { Engine.sounds.Add(started.name + " on " + Engine.PathOf(transform)); }
+        string Record(AudioClip started)
+        {
+            string record = started.name + " on " + Engine.PathOf(transform);
+            Engine.sounds.Add(record);
+            return record;
+        }
 
-        internal override void ResetEngineState() { Stop(); }
+        internal override void ResetEngineState()
+        {
+            startedFrame = -1;
+            Stop();
+        }
 
         void Awake()
         {

@@ -33,6 +33,8 @@ namespace UnityEngine
 
         public static int SceneCount { get { return scenes.Count; } }
 
+        internal static bool BuildingScene { get { return pendingWake != null; } }
+
         // Builds objects that stay out of the scene (prefabs): no messages, not found by the finds.
         public static T Template<T>(Func<T> build)
         {

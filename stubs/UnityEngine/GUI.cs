@@ -26,6 +26,9 @@ namespace UnityEngine
         }
 
         static readonly GUISkin defaultSkin = new GUISkin();
+        // Set when a button has taken this frame's mouse-up: as with Unity's Event.Use, the
+        // buttons after it no longer see it.
+        static bool mouseUpUsed;
         internal static readonly Stack<Frame> frames = new Stack<Frame>();
 
         public static int depth;
@@ -40,6 +43,7 @@ namespace UnityEngine
             frames.Clear();
             frames.Push(new Frame { width = Screen.width, height = Screen.height });
             depth = 0;
+            mouseUpUsed = false;
             skin = defaultSkin;
             color = Color.white;
             backgroundColor = Color.white;
@@ -107,25 +111,31 @@ namespace UnityEngine
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             RecordText(position, text);
-            return MouseIn(position) && Input.GetMouseButtonUp(0);
+            return Clicked(position);
         }
 
         public static bool Button(Rect position, Texture image, GUIStyle style)
         {
             DrawTexture(position, image);
-            return MouseIn(position) && Input.GetMouseButtonUp(0);
+            return Clicked(position);
         }
 
         public static bool RepeatButton(Rect position, string text, GUIStyle style)
         {
             RecordText(position, text);
-            return MouseIn(position) && (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0));
+            return MouseIn(position) && Input.GetMouseButton(0) || Clicked(position);
         }
 
         public static bool RepeatButton(Rect position, Texture image, GUIStyle style)
         {
             DrawTexture(position, image);
-            return MouseIn(position) && (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0));
+            return MouseIn(position) && Input.GetMouseButton(0) || Clicked(position);
+        }
+
+        static bool Clicked(Rect position)
+        {
+            if (mouseUpUsed || !Input.GetMouseButtonUp(0) || !MouseIn(position)) return false;
+            return mouseUpUsed = true;
         }
 
         static void RecordText(Rect position, string text)

@@ -10,8 +10,10 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId = 1;
-        internal int id = nextId++;
+        // As in Unity, what a scene load makes gets ids counting up from 1, what is made while the
+        // game runs gets ids counting down from -1.
+        static int nextId = 1, nextRuntimeId = -1;
+        internal int id = NewId();
         internal bool destroyed;
         string objectName = "";
 
@@ -49,15 +51,17 @@ namespace UnityEngine
             if (go != null) go.transform.Root().gameObject.keepOnLoad = true;
         }
 
+        // The match with the lowest instance id, as Unity orders them.
         public static Object FindObjectOfType(Type type)
         {
+            Component found = null;
             foreach (GameObject go in Engine.Live())
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c)) return c;
+                    if (type.IsInstanceOfType(c) && (found == null || c.id < found.id)) found = c;
             }
-            return null;
+            return found;
         }
 
         public static Object Instantiate(Object original)
@@ -113,7 +117,7 @@ namespace UnityEngine
             return copy;
         }
 
-        internal static int NewId() { return nextId++; }
+        internal static int NewId() { return Engine.BuildingScene ? nextId++ : nextRuntimeId--; }
 
         // A field that points inside the copied tree points at the copy; arrays are copied.
         static void Remap(Component c, Dictionary<Object, Object> map)
