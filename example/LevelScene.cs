@@ -70,6 +70,7 @@ static partial class Scenes
         Make("SpawnPoint", forbidden.transform, new Vector3(0, -1, 8));
         FinishLine finish = Box("FinishLine", null, new Vector3(0, 1, 80), new Vector3(10, 2, 2), true).AddComponent<FinishLine>();
         finish.fireworksPrefab = Engine.Template(() => Make("Fireworks"));
+        finish.gameObject.layer = 2; // Ignore Raycast: the end camera's ray from the car must pass it
 
         GameObject ghosts = Make("GhostRecorder");
         SpawnGhosts spawn = ghosts.AddComponent<SpawnGhosts>();

@@ -126,7 +126,7 @@ public class Scoreboard : MonoBehaviour
 
 	void Unlock_Next_Level()
 	{
-		if(Globals.numberOfLevels > Application.loadedLevel-2 &&Application.loadedLevel-1 < Globals.levelUnlockPoints.Length)
+		if(Globals.numberOfLevels > Application.loadedLevel-1 &&Application.loadedLevel-1 < Globals.levelUnlockPoints.Length)
 			{
 			if(PlayerPrefs.HasKey("Score "+(Application.loadedLevel-2).ToString()))
 			{
@@ -846,7 +846,6 @@ public class Scoreboard : MonoBehaviour
 							if(Input.GetMouseButtonUp(0))
 							{
 								Upgrade(0);
-								ELNERENAnalytics.LogEvent("Upgrade done");
 							}
 						}else{
 							GUI.DrawTexture(upgradeButton1, upgradeButtons[0]);
@@ -866,7 +865,6 @@ public class Scoreboard : MonoBehaviour
 							if(Input.GetMouseButtonUp(0))
 							{
 								Upgrade(1);
-								ELNERENAnalytics.LogEvent("Upgrade done");
 							}
 						}else{
 							GUI.DrawTexture(upgradeButton2, upgradeButtons[1]);
@@ -883,7 +881,6 @@ public class Scoreboard : MonoBehaviour
 							if(Input.GetMouseButtonUp(0))
 							{
 								Upgrade(2);
-								ELNERENAnalytics.LogEvent("Upgrade done");
 							}
 						}else{
 							GUI.DrawTexture(upgradeButton3, upgradeButtons[2]);
