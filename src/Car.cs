@@ -85,7 +85,8 @@ public class Car : MonoBehaviour {
 		}
 
 		Check_Is_Grounded();
-		if (flying || rigidbody.isKinematic)
+		// Past the finish line the motor stops, so FinishLine's braking brings the car to rest.
+		if (flying || rigidbody.isKinematic || GameGlobals.Instance.didCompleteLevel)
 			return;
 
 		if (CurrentGear > 0) {
