@@ -70,7 +70,6 @@ static partial class Scenes
         Make("SpawnPoint", forbidden.transform, new Vector3(0, -1, 8));
         FinishLine finish = Box("FinishLine", null, new Vector3(0, 1, 80), new Vector3(10, 2, 2), true).AddComponent<FinishLine>();
         finish.fireworksPrefab = Engine.Template(() => Make("Fireworks"));
-        finish.gameObject.layer = 2; // Ignore Raycast: the end camera's ray from the car must pass it
 
         GameObject ghosts = Make("GhostRecorder");
         SpawnGhosts spawn = ghosts.AddComponent<SpawnGhosts>();
@@ -84,6 +83,8 @@ static partial class Scenes
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.size = size;
         box.isTrigger = trigger;
+        // Triggers on Ignore Raycast, so the follow camera's ray from the car passes them.
+        if (trigger) go.layer = 2;
         return go;
     }
 
