@@ -19,8 +19,7 @@ public class DrivingTests
     static string Times(int n, string commands) => string.Concat(Enumerable.Repeat(commands, n));
 
     // An object's position in each printing of scene (null where it is absent).
-    static float[][] Track(Host host, string path = "Car1") => host.Views("scene").Select(scene => scene.Where(l => l.StartsWith(path + " ("))
-        .Select(l => l.Substring(path.Length + 2).Split(')')[0].Split(", ").Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray()).FirstOrDefault()).ToArray();
+    static float[][] Track(Host host, string path = "Car1") => host.Views("scene").Select(scene => Host.Position(scene, path)).ToArray();
 
     // Ground speed between successive printings dt seconds apart.
     static float[] Speeds(float[][] track, float dt) => track.Skip(1).Select((p, i) => MathF.Sqrt(MathF.Pow(p[0] - track[i][0], 2) + MathF.Pow(p[2] - track[i][2], 2)) / dt).ToArray();

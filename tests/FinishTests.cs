@@ -19,13 +19,6 @@ public class FinishTests
     static readonly Lazy<Host> FirstRace = new(() => Host.Run(Race + "screen\nprefs\n" + Next + "click 316 844\nframes 30\n"));
 
     // The world position of the object at this path in a `scene` view.
-    static float[] At(string[] scene, string path)
-    {
-        string line = scene.First(l => l.StartsWith(path + " ("));
-        string inner = line.Substring(path.Length + 2, line.IndexOf(')', path.Length) - path.Length - 2);
-        return inner.Split(", ").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-    }
-
     static int Count(string text, string part) { return text.Split(part).Length - 1; }
 
     [Fact]
@@ -36,10 +29,10 @@ public class FinishTests
         Assert.Equal(1, Count(host.Output, "analytics: LogEvent Finished level 0\n"));
         List<string[]> screens = host.Views("screen"), scenes = host.Views("scene");
         Assert.DoesNotContain(screens[0], l => l.StartsWith("texture scoreboardBackground"));
-        float[] car = At(scenes[0], "Car1(Clone)"), camera = At(scenes[0], "Main Camera");
+        float[] car = Host.Position(scenes[0], "Car1(Clone)"), camera = Host.Position(scenes[0], "Main Camera");
         Assert.InRange(car[2], 77.5f, 81f);  // entered the trigger (z 79..81) at 77.5, stopped within it
-        Assert.Equal(car, At(scenes[1], "Car1(Clone)"));
-        Assert.Equal(car, At(scenes[0], "Car1(Clone)/Fireworks(Clone)"));
+        Assert.Equal(car, Host.Position(scenes[1], "Car1(Clone)"));
+        Assert.Equal(car, Host.Position(scenes[0], "Car1(Clone)/Fireworks(Clone)"));
         Assert.True(camera[2] > car[2] + 1 && camera[0] > car[0] + 1, "camera ahead and to the right: " + string.Join(" ", camera));
         Assert.Contains(screens[1], l => l.StartsWith("texture scoreboardBackground ("));
     }
@@ -85,7 +78,7 @@ public class FinishTests
     [Fact]
     public void Bought_runtime_gives_the_same_pull_a_longer_run()
     {
-        float Stall(string prefs) => At(Host.Run(ToLevel0 + ShortWindUp + "scene\n", prefs).Views("scene")[0], "Car1(Clone)")[2];
+        float Stall(string prefs) => Host.Position(Host.Run(ToLevel0 + ShortWindUp + "scene\n", prefs).Views("scene")[0], "Car1(Clone)")[2];
         Assert.True(Stall("BlueCarUpgraderuntimeLevel=1\n") > Stall("") + 1);
     }
 
@@ -120,7 +113,7 @@ public class FinishTests
     {
         Host host = Host.Run(ToLevel0 + ShortWindUp + ShortWindUp + ShortWindUp + "seconds 2\nscene\nseconds 1\nscene\nseconds 3\nscreen\nclick 188 256\nframes 30\n");
         List<string[]> scenes = host.Views("scene");
-        float[] car = At(scenes[0], "Car1(Clone)"), a = At(scenes[0], "Main Camera"), b = At(scenes[1], "Main Camera");
+        float[] car = Host.Position(scenes[0], "Car1(Clone)"), a = Host.Position(scenes[0], "Main Camera"), b = Host.Position(scenes[1], "Main Camera");
         float Radius(float[] c) => MathF.Sqrt((c[0] - car[0]) * (c[0] - car[0]) + (c[2] - car[2]) * (c[2] - car[2]));
         Assert.InRange(Radius(b) - Radius(a), -0.5f, 0.5f);
         Assert.True(MathF.Abs(a[0] - b[0]) + MathF.Abs(a[2] - b[2]) > 2, "the camera moves round the car");

@@ -9,14 +9,6 @@ public class GhostTests
     const string Go = "mouse 384 512\npress\nframes 2\nmouse 384 620\nseconds 3\nrelease\n";
     const string Watch = "frames 30\nscene\n";
 
-    static float[] Pos(string[] scene, string path)
-    {
-        string line = scene.FirstOrDefault(l => l.StartsWith(path + " ("));
-        if (line == null) return null;
-        Match m = Regex.Match(line, @"\((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\)");
-        return new[] { 1, 2, 3 }.Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray();
-    }
-
     [Fact]
     public void Second_attempt_replays_the_first_step_by_step_then_drops_the_ghost()
     {
@@ -24,10 +16,10 @@ public class GhostTests
         string watch16 = string.Concat(Enumerable.Repeat(Watch, 16));
         Host host = Host.Run("seconds 6\n" + Go + watch16 + Go + watch16 + watch16, "", "--scene 2");
         List<string[]> scenes = host.Views("scene");
-        float[][] first = scenes.Take(16).Select(s => Pos(s, "Car1")).ToArray();
-        float[][] ghost = scenes.Skip(16).Select(s => Pos(s, "GhostCar(Clone)")).ToArray();
+        float[][] first = scenes.Take(16).Select(s => Host.Position(s, "Car1")).ToArray();
+        float[][] ghost = scenes.Skip(16).Select(s => Host.Position(s, "GhostCar(Clone)")).ToArray();
 
-        Assert.All(scenes.Take(16), s => Assert.Null(Pos(s, "GhostCar(Clone)")));
+        Assert.All(scenes.Take(16), s => Assert.Null(Host.Position(s, "GhostCar(Clone)")));
         int replayed = Array.IndexOf(ghost, null);
         Assert.True(replayed >= 8 && replayed < 16, "the ghost lasts as long as the first attempt raced");
         Assert.All(ghost.Skip(replayed), Assert.Null);

@@ -1,6 +1,7 @@
 // Starts the built host example as its own process (fresh state, as a player's start) with a prefs
 // file of its own, feeds it commands and reads back what it printed and the prefs it wrote.
 using System.Diagnostics;
+using System.Globalization;
 
 public sealed class Host
 {
@@ -39,5 +40,12 @@ public sealed class Host
             if (lines[i] == name + ":")
                 views.Add(lines.Skip(i + 1).TakeWhile(l => l.StartsWith("  ")).Select(l => l.Trim()).ToArray());
         return views;
+    }
+
+    // The position an object's line in a scene view gives, or null when it is not in the view.
+    public static float[] Position(string[] scene, string path)
+    {
+        string line = scene.FirstOrDefault(l => l.StartsWith(path + " ("));
+        return line?.Substring(path.Length + 2).Split(')')[0].Split(", ").Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
     }
 }

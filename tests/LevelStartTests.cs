@@ -16,12 +16,6 @@ public class LevelStartTests
     static string[] Line(string[] view, string start) { return view.Where(l => l.StartsWith(start)).ToArray(); }
 
     // The world position printed for an object.
-    static float[] Pos(string[] scene, string path)
-    {
-        Match m = Regex.Match(Line(scene, path + " (").Single(), @"\((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\)");
-        return new[] { 1, 2, 3 }.Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray();
-    }
-
     // The timer's eight digit and colon textures at the top left.
     static string Timer(string[] screen) { return string.Join(" ", screen.Where(l => l.EndsWith(", 28, 21, 30)") || l.EndsWith(", 28, 11, 30)"))); }
 
@@ -80,7 +74,7 @@ public class LevelStartTests
         Assert.Contains("guitexture Pullback_Sign (230, 79, 307, 273)", screens[0]);
 
         // Half way: pulled back, lights, the dotted line, a clip, the finger moved, the pullback sign leaving.
-        Assert.True(Pos(scenes[1], "Car1")[2] < -3);
+        Assert.True(Host.Position(scenes[1], "Car1")[2] < -3);
         Assert.Contains(screens[1], l => l.StartsWith("texture springLights"));
         Assert.DoesNotContain("off", Line(scenes[1], "LineRenderer ").Single());
         Assert.Contains(host.Views("sounds")[0], l => Regex.IsMatch(l, @"^windup\d on Car1/WindUp$"));
@@ -90,11 +84,11 @@ public class LevelStartTests
         // Fully: the release sign is in, the pullback sign gone, the back wheels still over the ground (back edge z -12).
         Assert.True(int.Parse(Regex.Match(Line(screens[2], "guitexture Release_Sign ").Single(), @"\(230, (\d+),").Groups[1].Value) < 500);
         Assert.Empty(Line(scenes[2], "Pullback_Sign "));
-        Assert.True(Pos(scenes[2], "Car1/WheelBL")[2] - 0.25f > -12f);
+        Assert.True(Host.Position(scenes[2], "Car1/WheelBL")[2] - 0.25f > -12f);
 
         // Left of the middle the car swings round its start point.
         Host aimed = Host.Run(Intro + Press + "mouse 384 700\nseconds 1\nmouse 60 700\nseconds 1\nscene\n", "", "--scene 2");
-        Assert.True(Pos(aimed.Views("scene")[0], "Car1")[0] < -2);
+        Assert.True(Host.Position(aimed.Views("scene")[0], "Car1")[0] < -2);
     }
 
     [Fact]
@@ -104,8 +98,8 @@ public class LevelStartTests
         string[] first = host.Views("screen")[0], second = host.Views("screen")[1];
         Assert.Contains("texture numbers[2] " + SpringDigit, first);
         Assert.NotEqual(Timer(first), Timer(second));
-        Assert.True(Pos(host.Views("scene")[2], "Car1")[2] > Pos(host.Views("scene")[0], "Car1")[2] + 0.5f);
-        Assert.True(Pos(host.Views("scene")[1], "Release_Sign")[1] < 0.7f);
+        Assert.True(Host.Position(host.Views("scene")[2], "Car1")[2] > Host.Position(host.Views("scene")[0], "Car1")[2] + 0.5f);
+        Assert.True(Host.Position(host.Views("scene")[1], "Release_Sign")[1] < 0.7f);
         Assert.Empty(Line(host.Views("scene")[2], "Release_Sign "));
     }
 
@@ -131,7 +125,7 @@ public class LevelStartTests
         foreach (string art in new[] { "box (0, 0, 768, 1024)", "texture background ", "texture resume ", "texture restart ", "texture home ", "texture pauseButtonDown " })
             Assert.Contains(screens[0], l => l.StartsWith(art));
         Assert.Equal(Timer(screens[0]), Timer(screens[1]));
-        Assert.Equal(Pos(host.Views("scene")[0], "Car1"), Pos(host.Views("scene")[1], "Car1"));
+        Assert.Equal(Host.Position(host.Views("scene")[0], "Car1"), Host.Position(host.Views("scene")[1], "Car1"));
         Assert.DoesNotContain(screens[2], l => l.StartsWith("box "));
         Assert.NotEqual(Timer(screens[1]), Timer(screens[2]));
     }

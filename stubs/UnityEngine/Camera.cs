@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float near = 0.3f;
-        public float far = 1000f;
 
         // The first enabled camera tagged MainCamera on an active object.
         public static Camera main

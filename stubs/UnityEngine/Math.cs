@@ -22,8 +22,6 @@ namespace UnityEngine
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
         public static bool operator ==(Vector2 a, Vector2 b)
         {
@@ -64,11 +62,8 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
-        public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -82,18 +77,6 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
-        public void Scale(Vector3 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-            z *= scale.z;
-        }
-
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
         public static Vector3 Cross(Vector3 a, Vector3 b)
@@ -105,12 +88,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqr = Dot(onNormal, onNormal);
-            return sqr < 1e-15f ? zero : onNormal * (Dot(vector, onNormal) / sqr);
-        }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -406,35 +383,21 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
     }
 
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = (float)(Math.PI / 180.0);
         public const float Rad2Deg = (float)(180.0 / Math.PI);
-        public const float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
 
         public static float Clamp(float value, float min, float max)
-        {
-            if (value < min)
-            {
-                return min;
-            }
-            return value > max ? max : value;
-        }
-
-        public static int Clamp(int value, int min, int max)
         {
             if (value < min)
             {
@@ -459,28 +422,10 @@ namespace UnityEngine
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static float Round(float f) => (float)Math.Round(f);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
         public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
 
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-            {
-                return target;
-            }
-            return current + Sign(target - current) * maxDelta;
-        }
     }
 
     public struct Rect
@@ -552,25 +497,13 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 size
-        {
-            get => new Vector2(width, height);
-            set
-            {
-                width = value.x;
-                height = value.y;
-            }
-        }
-
         public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        public bool Contains(Vector3 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 
         public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);
 
         public override bool Equals(object other) => other is Rect r && this == r;
         public override int GetHashCode() => HashCode.Combine(x, y, width, height);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F1}, y:{1:F1}, width:{2:F1}, height:{3:F1})", x, y, width, height);
     }
 
     public struct Color
@@ -595,14 +528,6 @@ namespace UnityEngine
 
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
-        public static Color red => new Color(1f, 0f, 0f, 1f);
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         public static bool operator ==(Color x, Color y)
         {
@@ -614,7 +539,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 
     public struct Bounds
@@ -687,8 +611,6 @@ namespace UnityEngine
             Encapsulate(other.center + other.extents);
         }
 
-        public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
-
         // Slab method. distance is where the ray enters the box (negative when the origin is inside it).
         public bool IntersectRay(Ray ray, out float distance)
         {
@@ -728,8 +650,6 @@ namespace UnityEngine
             distance = double.IsNegativeInfinity(tMin) ? 0f : (float)tMin;
             return true;
         }
-
-        public override string ToString() => string.Format("Center: {0}, Extents: {1}", m_Center, m_Extents);
     }
 
     public struct Ray
@@ -756,8 +676,6 @@ namespace UnityEngine
         }
 
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-
-        public override string ToString() => string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction);
     }
 
     public struct RaycastHit
@@ -770,7 +688,6 @@ namespace UnityEngine
 
     public struct Matrix4x4
     {
-        public static Matrix4x4 identity => new Matrix4x4();
     }
 
     public struct Keyframe
@@ -802,25 +719,6 @@ namespace UnityEngine
         }
 
         public int length => m_Keys.Count;
-
-        public Keyframe this[int index] => m_Keys[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-
-        public int AddKey(Keyframe key)
-        {
-            int index = 0;
-            while (index < m_Keys.Count && m_Keys[index].time < key.time)
-            {
-                index++;
-            }
-            if (index < m_Keys.Count && m_Keys[index].time == key.time)
-            {
-                return -1;
-            }
-            m_Keys.Insert(index, key);
-            return index;
-        }
 
         public float Evaluate(float time)
         {
