@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public static void AddScene(int index, string name, Action build) { scenes[index] = (name, build); }
 
-        public static int SceneCount { get { return scenes.Count; } }
-
         internal static bool BuildingScene { get { return pendingWake != null; } }
 
         // Builds objects that stay out of the scene (prefabs): no messages, not found by the finds.
