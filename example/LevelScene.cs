@@ -63,11 +63,12 @@ static partial class Scenes
         GameObject pullback = Box("PullbackZone", null, new Vector3(0, 1, -4), new Vector3(8, 2, 2), true);
         pullback.AddComponent<Renderer>();
         pullback.AddComponent<PullbackZone>();
-        GameObject forbidden = Box("ForbiddenArea", null, new Vector3(0, 1, 67), new Vector3(9, 2, 10), true);
+        // The forbidden volume reaches below the ground; its spawn points stand on the ground.
+        GameObject forbidden = Box("ForbiddenArea", null, new Vector3(0, 0, 67), new Vector3(9, 4, 10), true);
         forbidden.AddComponent<Renderer>();
         forbidden.AddComponent<ForbiddenArea>();
-        Make("SpawnPoint", forbidden.transform, new Vector3(0, -1, -8));
-        Make("SpawnPoint", forbidden.transform, new Vector3(0, -1, 8));
+        Make("SpawnPoint", forbidden.transform, new Vector3(0, 0, -8));
+        Make("SpawnPoint", forbidden.transform, new Vector3(0, 0, 8));
         FinishLine finish = Box("FinishLine", null, new Vector3(0, 1, 80), new Vector3(10, 2, 2), true).AddComponent<FinishLine>();
         finish.fireworksPrefab = Engine.Template(() => Make("Fireworks"));
 

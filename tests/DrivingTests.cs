@@ -97,7 +97,7 @@ public class DrivingTests
     }
 
     [Fact]
-    public void Zones_boost_brake_let_the_car_roll_throw_it_and_bring_it_back()
+    public void Zones_boost_brake_let_the_car_roll_and_throw_it()
     {
         // Straight through the boost, downhill, brake and trampoline; steering held high in the air.
         Host host = Level(Grab + Pull(950) + "seconds 4.5\n" + Times(39, "frames 6\nscene\nscreen\nsounds\n") + "hold LeftArrow\n"
@@ -115,17 +115,26 @@ public class DrivingTests
         Assert.All(track.Skip(39).Where(p => p[1] > 2.6f), p => Assert.Equal(0f, p[0]));
         Assert.True(track[^1][0] < -0.3f && Wound(host.Views("scene")[^1]));
         Assert.Contains(host.Views("scene")[0], l => l.StartsWith("PullbackZone (0.00, 1.00, -4.00) off"));
+    }
 
-        // Past the zones on the left, then aimed into the forbidden area (z 62..72) and stalled
-        // inside it: the retry brings the car to the nearer spawn point (z 75).
-        Host forbidden = Level(Grab + "mouse 768 560\nframes 18\n" + Pull(950) + "seconds 6\nhold RightArrow\nframes 35\nlet RightArrow\nseconds 8\nscene\n"
-            + Press + "mouse 0 560\nframes 47\n" + Pull(620) + Times(10, "seconds 0.5\nscene\n") + "seconds 2\nscene\n");
-        float[][] car = Track(forbidden);
-        Assert.True(car[0][0] < -6f && car[0][2] < 60f);
-        float[] stall = car[forbidden.Views("scene").FindIndex(1, Wound) - 1];
+    [Fact]
+    public void Stall_in_the_forbidden_area_moves_the_car_to_the_nearest_spawn_point_to_go_on_from()
+    {
+        // From the menu, runtime bought: aimed left of the zones, then steered into the forbidden area
+        // (x -4.5..4.5, z 62..72) to stall there. Its spawn points stand on the ground at z 59 and 75.
+        string watch = Times(20, "seconds 0.5\nscene\n");
+        Host host = Host.Run(FinishTests.ToLevel0 + Press + "mouse 768 560\nframes 16\n" + Pull(950)
+            + "seconds 6.5\nhold RightArrow\nframes 50\nlet RightArrow\n" + watch + Press + Pull(900) + watch, "BlueCarUpgraderuntimeLevel=1\n");
+        float[][] car = Track(host, "Car1(Clone)"), dummy = Track(host, "WindupDummy(Clone)");
+        float[] stall = car[host.Views("scene").FindIndex(Wound) - 1];
         Assert.True(Math.Abs(stall[0]) < 4.5f && stall[2] > 62f && stall[2] < 72f);
-        Assert.Equal(0f, car[^1][0], 0.05f);
-        Assert.Equal(75f, car[^1][2], 0.1f);
+        // Wound up at the nearer point on the ground, facing its way: let go, it drives on to the finish.
+        Assert.Equal(0f, dummy[19][0], 0.05f);
+        Assert.Equal(0f, dummy[19][1], 0.01f);
+        Assert.Equal(75f, dummy[19][2], 0.1f);
+        Assert.True(car[20][2] < 70f && car[^1][2] > 79f);
+        Assert.All(car.Skip(20), p => Assert.Equal(0f, p[0], 0.2f));
+        Assert.Contains("analytics: LogEvent Finished level 0\n", host.Output);
     }
 
     [Fact]

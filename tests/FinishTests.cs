@@ -6,7 +6,7 @@ using Xunit;
 public class FinishTests
 {
     // Menu: go; level selection: race; the fly-by.
-    const string ToLevel0 = "frames 5\nclick 384 929\nframes 30\nclick 384 929\nframes 30\nseconds 6\n";
+    internal const string ToLevel0 = "frames 5\nclick 384 929\nframes 30\nclick 384 929\nframes 30\nseconds 6\n";
     // Pulled back fully from the car's screen point and let go: the car reaches the finish at z 80.
     const string FullWindUp = "mouse 384 512\npress\nframes 2\nmouse 384 1000\nseconds 3\nrelease\n";
     // A short pull: the car stalls after a few metres.

@@ -98,6 +98,8 @@ namespace UnityEngine
             }
         }
 
+        // It stops at what it moves into: pushed back no further than the move went in, so a collider
+        // that it already stood in does not lift it out.
         public void Move(Vector3 motion)
         {
             transform.position += motion;
@@ -105,7 +107,9 @@ namespace UnityEngine
             {
                 if (other.isTrigger || other.gameObject == gameObject || Physics.Ignored(this, other)) continue;
                 Vector3? push = Physics.PushOut(bounds, other.bounds);
-                if (push.HasValue) transform.position += push.Value;
+                if (!push.HasValue) continue;
+                Vector3 back = push.Value.normalized;
+                transform.position += back * Math.Min(push.Value.magnitude, Math.Max(0f, -Vector3.Dot(motion, back)));
             }
         }
     }
