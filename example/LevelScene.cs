@@ -13,7 +13,10 @@ static partial class Scenes
         FollowCam follow = Art(camera.gameObject.AddComponent<FollowCam>());
         follow.collisionLayers = 1 << GroundLayer | 1;
         camera.gameObject.AddComponent<BlurEffect>().enabled = false;
-        Art(Make("Scoreboard", camera.transform).AddComponent<Scoreboard>()).enabled = false;
+        Scoreboard scoreboard = Make("Scoreboard", camera.transform).AddComponent<Scoreboard>();
+        // The not-finished board a little wider than tall; the popups take its proportions too.
+        scoreboard.scoreboardBackgroundNotFinishedBlue = new Texture2D(1024, 1000) { name = "scoreboardBackgroundNotFinishedBlue" };
+        Art(scoreboard).enabled = false;
         Hud3D(camera.transform);
 
         Box("Ground", null, new Vector3(0, -0.5f, 94), new Vector3(30, 1, 212), false).layer = GroundLayer;

@@ -22,9 +22,7 @@ public class AndroidRestart : MonoBehaviour {
 		
 		// Update is called once per frame
 		void Update () {
-				// GetKey is true on every frame the key is held, so holding it can request a load
-				// more than once.
-				if (Input.GetKey(KeyCode.Escape)) {
+				if (Input.GetKeyDown(KeyCode.Escape)) {
 						int level = Application.loadedLevel;
 						if (level == 0) {
 								Application.Quit ();

@@ -1,6 +1,6 @@
 /*
- * On any trigger entry, plays the boost sound and adds boostAmount of boost to the scene's car,
- * then disables this component.
+ * On its first trigger entry, plays the boost sound and adds boostAmount of boost to the scene's
+ * car, then disables this component.
  */
 using UnityEngine;
 
@@ -8,6 +8,7 @@ public class BoostZone : MonoBehaviour {
 		public float boostAmount = 5f;
 
 		void OnTriggerEnter(Collider carCollider) {
+				if (!enabled) return;
 				AudioPlayer.Instance.Play ("BoostZone");
 
 				GameGlobals.Instance.car.Add_Boost (boostAmount);

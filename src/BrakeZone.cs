@@ -1,5 +1,6 @@
 /*
- * On trigger entry, asks the scene's car to brake by breakAmount and then disables this component.
+ * On its first trigger entry, asks the scene's car to brake by breakAmount and then disables this
+ * component.
  */
 using UnityEngine;
 
@@ -7,6 +8,7 @@ public class BrakeZone : MonoBehaviour {
 	public float breakAmount = 5f;
 
 	void OnTriggerEnter(Collider carCollider) {
+		if (!enabled) return;
 		GameGlobals.Instance.car.Do_Brake (breakAmount);
 		enabled = false;
 	}

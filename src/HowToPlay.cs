@@ -63,7 +63,7 @@ public class HowToPlay : MonoBehaviour
 
     public void FirstTimePlaying()
     {
-        if (!GameGlobals.Instance.firstTimePlaying)
+        if (GameGlobals.Instance.firstTimePlaying)
         {
             showHowToPlay = true;
 

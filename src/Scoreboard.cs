@@ -179,9 +179,9 @@ public class Scoreboard : MonoBehaviour
 		upgradeButtonWidth = upgradeButtonHeight * ((float)upgradeButton.width) / ((float)upgradeButton.height);
 		tokenWidth = height / 14.31f;
 		finalCelebrationWidth = width;
-		finalCelebrationHeight = width / (scoreboardBackgroundNotFinishedBlue.height/scoreboardBackgroundNotFinishedBlue.width);
+		finalCelebrationHeight = width * ((float)scoreboardBackgroundNotFinishedBlue.height)/((float)scoreboardBackgroundNotFinishedBlue.width);
 		dnfWidth = width;
-		dnfHeight = width / (scoreboardBackgroundNotFinishedBlue.height/scoreboardBackgroundNotFinishedBlue.width);
+		dnfHeight = width * ((float)scoreboardBackgroundNotFinishedBlue.height)/((float)scoreboardBackgroundNotFinishedBlue.width);
 	}
 
 	private int[] upgradeCost = new int[3];

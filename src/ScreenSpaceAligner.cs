@@ -7,7 +7,7 @@ public class ScreenSpaceAligner : MonoBehaviour {
 		transform.localEulerAngles = new Vector3(-90,0,0);
 		transform.localScale = new Vector3(1,1,1);
 		
-		pixelSize = (2f/Screen.height)*(transform.position.z - Camera.main.transform.position.z)*Mathf.Tan(Camera.main.fieldOfView / 2 * Mathf.PI / 180);	
+		pixelSize = (2f/Screen.height)*Vector3.Dot(transform.position - Camera.main.transform.position, Camera.main.transform.forward)*Mathf.Tan(Camera.main.fieldOfView / 2 * Mathf.PI / 180);	
 	}
 	void Awake(){
 		Calculate_GUI();

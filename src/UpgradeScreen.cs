@@ -143,6 +143,10 @@ public class UpgradeScreen : MonoBehaviour
             this.selectedUpgrades.Remove(index);
             this.upgrade_Fields[index].renderer.material.mainTexture = this.tex_Blank;
             Globals.upgradePoints++;
+            if (index != 2 && index != 5 && index != 8 && this.selectedUpgrades.Contains(index + 1))
+            {
+                this.Select_Upgrade(index + 1);
+            }
             return;
         }
         if (Globals.upgradePoints > 0)

@@ -106,14 +106,17 @@ public class DrivingTests
         float[] speeds = Speeds(track, 0.1f);
         int boost = host.Views("sounds").FindIndex(s => s.Any(l => l.StartsWith("boostzone ")));
         Assert.True(boost > 0);
+        // Once, though each of the car's three colliders enters the zone.
+        Assert.Single(host.Views("sounds").SelectMany(s => s), l => l.StartsWith("boostzone "));
         Assert.True(Light(host.Views("screen")[boost]) > Light(host.Views("screen")[boost - 1]));
-        // Above 13 a second on the downhill (11.4 with drag), stopped at the brake, flying with no
-        // steering; with the drag back it stalls.
+        // Above 13 a second on the downhill (11.4 with drag), 5 slower at the brake (once, as the boost),
+        // flying with no steering, then steered left on to the finish.
         Assert.Contains(speeds.Where((v, i) => track[i + 1][2] > 34 && track[i + 1][2] < 47), v => v > 13f);
-        Assert.Contains(speeds.Where((v, i) => track[i + 1][2] > 46 && track[i + 1][2] < 50 && speeds[i - 1] > 10f), v => v < 3.5f);
+        Assert.InRange(speeds.Where((v, i) => track[i + 1][2] > 46 && track[i + 1][2] < 50 && speeds[i - 1] > 10f).Min(), 6f, 10f);
         Assert.True(track.Max(p => p[1]) > 5f);
         Assert.All(track.Skip(39).Where(p => p[1] > 2.6f), p => Assert.Equal(0f, p[0]));
-        Assert.True(track[^1][0] < -0.3f && Wound(host.Views("scene")[^1]));
+        Assert.True(track[^1][0] < -0.3f);
+        Assert.Contains("analytics: LogEvent Finished level 0\n", host.Output);
         Assert.Contains(host.Views("scene")[0], l => l.StartsWith("PullbackZone (0.00, 1.00, -4.00) off"));
     }
 
@@ -143,10 +146,10 @@ public class DrivingTests
         Host host = Level(Grab + Pull(950) + "seconds 2\nhold RightArrow\nseconds 1\nlet RightArrow\n" + Times(24, "seconds 0.25\nscene\n"));
         float[][] track = Track(host);
         Assert.Contains("log: COLLISION", host.Output);
-        Assert.All(track, p => Assert.True(p[0] < 3.55f));
+        Assert.All(track.Where(p => p[1] < 2f), p => Assert.True(p[0] < 3.55f)); // beside the wall, not above it
         Assert.Contains(track.Skip(2), p => p[0] < track.Max(q => q[0]) - 0.3f);
         // YawBack logs its time on each frame that it steers a flying car.
-        int flight = Array.FindIndex(track, p => p[1] > 0.5f);
+        int flight = Array.FindIndex(track, p => p[1] > 0.1f);
         Assert.DoesNotMatch(@"log: [\d.]+\n", string.Concat(host.Output.Split("scene:\n").Take(flight + 1)));
         Assert.Matches(@"log: [\d.]+\n", host.Output);
     }

@@ -120,6 +120,7 @@ public class FinishTests
         string[] board = host.Views("screen")[0];
         foreach (string art in new[] { "scoreboardBackgroundNotFinishedBlue", "homeButton", "selectTrackButton" })
             Assert.Contains(board, l => l.StartsWith("texture " + art + " ("));
+        Assert.Contains("texture scoreboardBackgroundNotFinishedBlue (100, 200, 568, 555)", board); // 1024 x 1000, as its texture
         Assert.DoesNotContain(board, l => l.StartsWith("texture scoreboardBackground ("));
         Assert.DoesNotContain("Score 0", host.Prefs);
         Assert.Equal(2, Count(host.Output, "load: 0 Menu\n"));

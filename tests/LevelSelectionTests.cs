@@ -88,8 +88,9 @@ public class LevelSelectionTests
     [Fact]
     public void Home_and_Escape_go_back_to_the_menu()
     {
-        Host host = Host.Run(Start + Home + Start + "key Escape\nframes 2\n");
-        Assert.Equal(new[] { "load: 0 Menu", "load: 1 LevelSelection", "load: 0 Menu", "load: 1 LevelSelection", "load: 0 Menu" },
+        // Escape held for several frames steps back once too: it does not go on to quit in the menu.
+        Host host = Host.Run(Start + Home + Start + "key Escape\nframes 2\n" + Start + "hold Escape\nframes 4\nlet Escape\nframes 2\n");
+        Assert.Equal(new[] { "load: 0 Menu", "load: 1 LevelSelection", "load: 0 Menu", "load: 1 LevelSelection", "load: 0 Menu", "load: 1 LevelSelection", "load: 0 Menu" },
             host.Output.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("load:")));
         Assert.DoesNotContain("quit", host.Output);
     }
