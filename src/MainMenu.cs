@@ -376,6 +376,7 @@ public class MainMenu : MonoBehaviour
 			
 			float setWindowHeight;
 			float setWindowWidth;
+			float scale; // the window's own, so the menu keeps its scale
 			if(Screen.width > Screen.height)
 			{
 				scale = (float)Screen.height/2457.6f;
@@ -653,14 +654,14 @@ public class MainMenu : MonoBehaviour
 					if(lastMouseY == 0)
 					{
 						lastMouseY = Input.mousePosition.y;
-						lastButtonDownTime = Time.fixedDeltaTime;
+						lastButtonDownTime = Time.time;
 					}
 					mouseYDiff = Input.mousePosition.y - lastMouseY;
 					lastMouseY = Input.mousePosition.y;
 					
 					if(Input.GetMouseButtonUp(0))
 					{
-						if(Time.fixedDeltaTime - lastButtonDownTime < 0.3f)
+						if(Time.time - lastButtonDownTime < 0.3f)
 						{
 							if(mouseYDiff > 5.0f)
 							{
@@ -684,8 +685,8 @@ public class MainMenu : MonoBehaviour
 						scrollPosition.y += mouseYDiff;
 					}
 				}
-				if(Input.mousePosition.y > termsRect.yMax ||
-					Input.mousePosition.y < termsRect.yMin ||
+				if(Screen.height - Input.mousePosition.y > termsRect.yMax ||
+					Screen.height - Input.mousePosition.y < termsRect.yMin ||
 					Input.mousePosition.x > termsRect.xMax ||
 					Input.mousePosition.x < termsRect.xMin)
 		        {
@@ -727,6 +728,7 @@ public class MainMenu : MonoBehaviour
 				GUI.Box (new Rect (0f, 0f, Screen.width, Screen.height), string.Empty);
 				float helpWindowHeight;
 				float helpWindowWidth;
+				float scale; // the window's own, so the menu keeps its scale
 				if (Screen.width > Screen.height) {
 					scale = (float)Screen.height / 2457.6f;
 					helpWindowHeight = 1512 * scale;

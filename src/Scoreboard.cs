@@ -167,7 +167,7 @@ public class Scoreboard : MonoBehaviour
 		replayButtonWidth = replayButtonHeight *((float)replayButton.width)/((float)replayButton.height)*1.5352324f *1.1f;
 		heightAspect = (float)Screen.height / 2048;
 		carButtonHeight = height / 3;
-		carButtonWidth = carButtonHeight * ((float)car1Tex.width) / ((float)car2Tex.height);
+		carButtonWidth = carButtonHeight * ((float)car1Tex.width) / ((float)car1Tex.height);
 		tokenHeight = height / 14.31f;
 		upgradeButtonHeight = height / 8.782f;
 		numberHeight = height / 10.557f;
@@ -479,7 +479,7 @@ public class Scoreboard : MonoBehaviour
 			{
 				homeButtonRect = new Rect(dnfRect.xMin + homeButtonWidth *0.2f, dnfRect.yMin + 42*heightAspect, homeButtonWidth * 1.4804688f, homeButtonHeight *0.76171875f);
 				}else{
-				homeButtonRect = new Rect(dnfRect.xMin + homeButtonWidth *0.2f, dnfRect.yMin + 42*heightAspect, homeButtonWidth * 1.4804688f, homeButtonHeight *0.76171875f);
+				homeButtonRect = new Rect(scoreboardRect.xMin + homeButtonWidth *0.2f, scoreboardRect.yMin + 42*heightAspect, homeButtonWidth * 1.4804688f, homeButtonHeight *0.76171875f);
 			}
 
 			if(GUI.RepeatButton(homeButtonRect, string.Empty, GUIStyle.none))

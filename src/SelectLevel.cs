@@ -121,6 +121,7 @@ public class SelectLevel : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 this.prevY = Input.mousePosition.y;
+                this.deltaY = 0f;
             }
             else if (Input.GetMouseButtonUp(0))
             {
@@ -322,6 +323,7 @@ public class SelectLevel : MonoBehaviour
                 {
                     return;
                 }
+                this.loadingLevel = true;
                 this.raceButton = this.raceButtonDown;
                 AudioPlayer.Instance.Play("CarSelect");
                 Globals.currentLevel = this.selectedLevel;
