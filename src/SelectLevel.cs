@@ -98,10 +98,10 @@ public class SelectLevel : MonoBehaviour
             }
             else if (this.scrollVelocity != 0f)
             {
-                float num = (Time.time - this.timeTouchPhaseEnded) / this.inertiaDuration;
-                float num2 = Mathf.Lerp(this.scrollVelocity, 0f, num);
-                this.scrollPosition += num2 * Time.deltaTime;
-                if (num >= this.inertiaDuration)
+                float inertiaProgress = (Time.time - this.timeTouchPhaseEnded) / this.inertiaDuration;
+                float inertiaVelocity = Mathf.Lerp(this.scrollVelocity, 0f, inertiaProgress);
+                this.scrollPosition += inertiaVelocity * Time.deltaTime;
+                if (inertiaProgress >= this.inertiaDuration)
                 {
                     this.scrollVelocity = 0f;
                 }
@@ -136,10 +136,10 @@ public class SelectLevel : MonoBehaviour
             }
             else if (this.scrollVelocity != 0f)
             {
-                float num3 = (Time.time - this.timeTouchPhaseEnded) / this.inertiaDuration;
-                float num4 = Mathf.Lerp(this.scrollVelocity, 0f, num3);
-                this.scrollPosition += num4 * Time.deltaTime;
-                if (num3 >= this.inertiaDuration)
+                float inertiaProgress = (Time.time - this.timeTouchPhaseEnded) / this.inertiaDuration;
+                float inertiaVelocity = Mathf.Lerp(this.scrollVelocity, 0f, inertiaProgress);
+                this.scrollPosition += inertiaVelocity * Time.deltaTime;
+                if (inertiaProgress >= this.inertiaDuration)
                 {
                     this.scrollVelocity = 0f;
                 }
@@ -160,13 +160,13 @@ public class SelectLevel : MonoBehaviour
         GUI.depth = 0;
         if (Screen.height > Screen.width)
         {
-            GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.menu_background, ScaleMode.ScaleToFit);
+            GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.menu_background, ScaleMode.ScaleToFit);
         }
         else
         {
-            GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.menu_background_wide);
+            GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.menu_background_wide);
         }
-        this.home = new Rect(25f * this.scaleFactor, 25f * this.scaleFactor, (float)this.homeButton.width * this.scaleFactor * 1.4804688f, (float)this.homeButton.height * this.scaleFactor * 0.7647059f);
+        this.home = new Rect(25f * this.scaleFactor, 25f * this.scaleFactor, this.homeButton.width * this.scaleFactor * 1.4804688f, this.homeButton.height * this.scaleFactor * 0.7647059f);
         if (GUI.RepeatButton(this.home, string.Empty, GUIStyle.none))
         {
             GUI.DrawTexture(this.home, this.homeButtonDown);
@@ -180,7 +180,7 @@ public class SelectLevel : MonoBehaviour
         {
             GUI.DrawTexture(this.home, this.homeButton);
         }
-        this.totalScoreRect = new Rect((float)Screen.width - (float)this.totalScoreBox.width * this.scaleFactor * 0.916f - 25f * this.scaleFactor, 25f * this.scaleFactor, (float)this.totalScoreBox.width * this.scaleFactor * 0.916f, (float)this.homeButton.height * this.scaleFactor * 0.7647059f);
+        this.totalScoreRect = new Rect(Screen.width - this.totalScoreBox.width * this.scaleFactor * 0.916f - 25f * this.scaleFactor, 25f * this.scaleFactor, this.totalScoreBox.width * this.scaleFactor * 0.916f, this.homeButton.height * this.scaleFactor * 0.7647059f);
         GUI.DrawTexture(this.totalScoreRect, this.totalScoreBox);
         this.scoreTenThousandRect = new Rect(this.totalScoreRect.xMin + 270f * this.scaleFactor, this.totalScoreRect.center.y - this.totalScoreRect.height / 2.5f * 1.43f / 2f, this.totalScoreRect.width / 10f * 1.015f, this.totalScoreRect.height / 2.5f * 1.43f);
         this.scoreThousandRect = new Rect(this.scoreTenThousandRect.xMax, this.scoreTenThousandRect.yMin, this.scoreTenThousandRect.width, this.scoreTenThousandRect.height);
@@ -225,38 +225,36 @@ public class SelectLevel : MonoBehaviour
         GUI.skin = this.skinScrollbar;
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
-            Vector2 vector = GUI.BeginScrollView(new Rect(10f, this.scrollviewBegin, (float)(Screen.width - 20), this.scrollviewEnd), new Vector2(0f, this.scrollPosition), new Rect(0f, 0f, 0f, this.scrollMax));
-            this.scrollPosition = vector.y;
+            this.scrollPosition = GUI.BeginScrollView(new Rect(10f, this.scrollviewBegin, Screen.width - 20, this.scrollviewEnd), new Vector2(0f, this.scrollPosition), new Rect(0f, 0f, 0f, this.scrollMax)).y;
         }
         else
         {
-            Vector2 vector2 = GUI.BeginScrollView(new Rect(10f, this.scrollviewBegin, (float)(Screen.width - 20), this.scrollviewEnd), new Vector2(0f, this.scrollPosition), new Rect(0f, 0f, 0f, this.scrollMax));
-            this.scrollPosition = vector2.y;
+            this.scrollPosition = GUI.BeginScrollView(new Rect(10f, this.scrollviewBegin, Screen.width - 20, this.scrollviewEnd), new Vector2(0f, this.scrollPosition), new Rect(0f, 0f, 0f, this.scrollMax)).y;
         }
         GUI.skin.GetStyle("Label").normal.background = this.blackTex;
         GUI.skin.GetStyle("Label").alignment = TextAnchor.MiddleCenter;
         GUI.backgroundColor = new Color(1f, 0.4f, 0.067f, 1f);
-        float num;
-        float num2;
-        float num3;
+        float digitScale;
+        float rightMargin;
+        float selectedRightMargin;
         if (Screen.width > Screen.height)
         {
-            num = (float)Screen.height / 2048f * 0.7f;
-            num2 = 0.07f;
-            num3 = 0.08f;
+            digitScale = Screen.height / 2048f * 0.7f;
+            rightMargin = 0.07f;
+            selectedRightMargin = 0.08f;
         }
         else
         {
-            num = (float)Screen.width / 2048f;
-            num2 = 0.07f;
-            num3 = 0.08f;
+            digitScale = Screen.width / 2048f;
+            rightMargin = 0.07f;
+            selectedRightMargin = 0.08f;
         }
-        float num4 = 130f * num;
-        float num5 = 183f * num;
-        float num6 = 183f * num;
+        float digitWidth = 130f * digitScale;
+        float digitHeight = 183f * digitScale;
+        float cogWidth = 183f * digitScale;
         for (int i = 0; i < this.levels.Length; i++)
         {
-            float num7 = this.levelButtons[i].center.y - num5 * 0.5f;
+            float digitY = this.levelButtons[i].center.y - digitHeight * 0.5f;
             if (this.selectedLevel - 2 != i)
             {
                 if (this.levels[i] == null)
@@ -274,43 +272,43 @@ public class SelectLevel : MonoBehaviour
                 }
                 if (!this.levelUnlocked[i])
                 {
-                    Rect position = new Rect(this.levelButtons[i].center.x + num4, num7, num4, num5);
-                    Rect position2 = new Rect(position.xMax, num7, num4, num5);
+                    Rect unlockTensRect = new Rect(this.levelButtons[i].center.x + digitWidth, digitY, digitWidth, digitHeight);
+                    Rect unlockOnesRect = new Rect(unlockTensRect.xMax, digitY, digitWidth, digitHeight);
                     GUI.DrawTexture(this.levelButtons[i], this.lockTex);
                     if (i < Globals.numberOfLevels)
                     {
-                        GUI.DrawTexture(position, this.numbers[Globals.levelUnlockPoints[i] / 10]);
-                        GUI.DrawTexture(position2, this.numbers[Globals.levelUnlockPoints[i] % 10]);
+                        GUI.DrawTexture(unlockTensRect, this.numbers[Globals.levelUnlockPoints[i] / 10]);
+                        GUI.DrawTexture(unlockOnesRect, this.numbers[Globals.levelUnlockPoints[i] % 10]);
                     }
                 }
                 else
                 {
-                    Rect position3 = new Rect(this.levelButtons[i].xMax - num6 - num4 - num4 - num2 * this.levelButtons[i].width, num7, num6, num5);
-                    Rect position4 = new Rect(position3.xMax, num7, num4, num5);
-                    Rect position5 = new Rect(position4.xMax, num7, num4, num5);
-                    Rect position6 = new Rect(position3.xMin, position3.yMin, position5.xMax - position3.xMin, num5);
-                    GUI.DrawTexture(position6, this.blackTex);
-                    GUI.DrawTexture(position4, this.numbers[this.Get_Top_Score(i) / 10]);
-                    GUI.DrawTexture(position5, this.numbers[this.Get_Top_Score(i) % 10]);
-                    GUI.DrawTexture(position3, this.cogWheel);
+                    Rect cogRect = new Rect(this.levelButtons[i].xMax - cogWidth - digitWidth - digitWidth - rightMargin * this.levelButtons[i].width, digitY, cogWidth, digitHeight);
+                    Rect topScoreTensRect = new Rect(cogRect.xMax, digitY, digitWidth, digitHeight);
+                    Rect topScoreOnesRect = new Rect(topScoreTensRect.xMax, digitY, digitWidth, digitHeight);
+                    Rect topScoreBackgroundRect = new Rect(cogRect.xMin, cogRect.yMin, topScoreOnesRect.xMax - cogRect.xMin, digitHeight);
+                    GUI.DrawTexture(topScoreBackgroundRect, this.blackTex);
+                    GUI.DrawTexture(topScoreTensRect, this.numbers[this.Get_Top_Score(i) / 10]);
+                    GUI.DrawTexture(topScoreOnesRect, this.numbers[this.Get_Top_Score(i) % 10]);
+                    GUI.DrawTexture(cogRect, this.cogWheel);
                 }
             }
             else
             {
                 GUI.DrawTexture(new Rect(this.levelButtons[i].x - this.tweener.transform.position.x / 2f, this.levelButtons[i].yMin - this.tweener.transform.position.y / 2f, this.levelButtons[i].width + this.tweener.transform.position.x, this.levelButtons[i].height + this.tweener.transform.position.y), this.levels[i]);
-                num7 = this.levelButtons[i].center.y - num5 * 0.5f;
-                float width = num4 + this.tweener.transform.position.x;
-                float height = num5 + this.tweener.transform.position.x;
-                float width2 = num6 + this.tweener.transform.position.x;
-                float y = num7 - this.tweener.transform.position.y * 0.5f;
-                Rect position7 = new Rect(this.levelButtons[i].xMax - num6 - num4 - num4 - num3 * this.levelButtons[i].width - this.tweener.transform.position.x * 0.5f, y, width2, height);
-                Rect position8 = new Rect(position7.xMax - this.tweener.transform.position.x * 0.5f, y, width, height);
-                Rect position9 = new Rect(position8.xMax - this.tweener.transform.position.x * 0.5f, y, width, height);
-                Rect position10 = new Rect(position7.xMin, position7.yMin, position9.xMax - position7.xMin, height);
-                GUI.DrawTexture(position10, this.blackTex);
-                GUI.DrawTexture(position7, this.cogWheel);
-                GUI.DrawTexture(position8, this.numbers[this.Get_Top_Score(i) / 10]);
-                GUI.DrawTexture(position9, this.numbers[this.Get_Top_Score(i) % 10]);
+                digitY = this.levelButtons[i].center.y - digitHeight * 0.5f;
+                float grownDigitWidth = digitWidth + this.tweener.transform.position.x;
+                float grownDigitHeight = digitHeight + this.tweener.transform.position.x;
+                float grownCogWidth = cogWidth + this.tweener.transform.position.x;
+                float grownDigitY = digitY - this.tweener.transform.position.y * 0.5f;
+                Rect cogRect = new Rect(this.levelButtons[i].xMax - cogWidth - digitWidth - digitWidth - selectedRightMargin * this.levelButtons[i].width - this.tweener.transform.position.x * 0.5f, grownDigitY, grownCogWidth, grownDigitHeight);
+                Rect topScoreTensRect = new Rect(cogRect.xMax - this.tweener.transform.position.x * 0.5f, grownDigitY, grownDigitWidth, grownDigitHeight);
+                Rect topScoreOnesRect = new Rect(topScoreTensRect.xMax - this.tweener.transform.position.x * 0.5f, grownDigitY, grownDigitWidth, grownDigitHeight);
+                Rect topScoreBackgroundRect = new Rect(cogRect.xMin, cogRect.yMin, topScoreOnesRect.xMax - cogRect.xMin, grownDigitHeight);
+                GUI.DrawTexture(topScoreBackgroundRect, this.blackTex);
+                GUI.DrawTexture(cogRect, this.cogWheel);
+                GUI.DrawTexture(topScoreTensRect, this.numbers[this.Get_Top_Score(i) / 10]);
+                GUI.DrawTexture(topScoreOnesRect, this.numbers[this.Get_Top_Score(i) % 10]);
             }
         }
         GUI.EndScrollView();
@@ -337,16 +335,16 @@ public class SelectLevel : MonoBehaviour
         }
         if (this.loadingLevel)
         {
-            GUI.Label(new Rect((float)Screen.width / 2f - 50f, (float)Screen.height / 2f - 15f, 100f, 30f), this.loadString);
+            GUI.Label(new Rect(Screen.width / 2f - 50f, Screen.height / 2f - 15f, 100f, 30f), this.loadString);
         }
     }
 
     private int Get_Top_Score(int level)
     {
-        string text = "Score " + level;
-        if (PlayerPrefs.HasKey(text))
+        string key = "Score " + level;
+        if (PlayerPrefs.HasKey(key))
         {
-            return PlayerPrefs.GetInt(text);
+            return PlayerPrefs.GetInt(key);
         }
         return 0;
     }
@@ -399,26 +397,17 @@ public class SelectLevel : MonoBehaviour
     {
         if (Screen.width > Screen.height)
         {
-            this.scaleFactor = (float)Screen.height / 2048f;
+            this.scaleFactor = Screen.height / 2048f;
         }
         else
         {
-            this.scaleFactor = (float)Screen.width / 1536f;
+            this.scaleFactor = Screen.width / 1536f;
         }
         this.scrollviewBegin = 240f * this.scaleFactor;
-        this.scrollviewEnd = (float)Screen.height - 195f * this.scaleFactor - 100f * this.scaleFactor - this.scrollviewBegin - 40f * this.scaleFactor;
-        float num;
-        if (Screen.width > Screen.height)
-        {
-            num = (float)Screen.height / 2048f;
-        }
-        else
-        {
-            num = (float)Screen.width / 1536f;
-        }
+        this.scrollviewEnd = Screen.height - 195f * this.scaleFactor - 100f * this.scaleFactor - this.scrollviewBegin - 40f * this.scaleFactor;
         for (int i = 0; i < this.levels.Length; i++)
         {
-            this.levelButtons[i] = new Rect((float)Screen.width / 2f - 554f * num, 388f * num * (float)i + 33f * num * (float)i + 25f, 1108f * num, 388f * num);
+            this.levelButtons[i] = new Rect(Screen.width / 2f - 554f * this.scaleFactor, 388f * this.scaleFactor * i + 33f * this.scaleFactor * i + 25f, 1108f * this.scaleFactor, 388f * this.scaleFactor);
         }
         this.levelUnlocked = new bool[this.levels.Length];
         Globals.numberOfLevels = this.levels.Length;
@@ -426,7 +415,7 @@ public class SelectLevel : MonoBehaviour
         {
             this.levelUnlocked[j] = this.Get_Level_Unlock_Status(j);
         }
-        this.raceRect = new Rect((float)Screen.width / 2f - (float)this.raceButton.width / 2f * this.scaleFactor * 0.7f, (float)Screen.height - (float)this.raceButton.height * this.scaleFactor * 0.7f - 100f * this.scaleFactor, (float)this.raceButton.width * this.scaleFactor * 0.7f, (float)this.raceButton.height * this.scaleFactor * 0.7f);
+        this.raceRect = new Rect(Screen.width / 2f - this.raceButton.width / 2f * this.scaleFactor * 0.7f, Screen.height - this.raceButton.height * this.scaleFactor * 0.7f - 100f * this.scaleFactor, this.raceButton.width * this.scaleFactor * 0.7f, this.raceButton.height * this.scaleFactor * 0.7f);
         this.scrollMax = this.levelButtons[this.levelButtons.Length - 1].yMax;
     }
 
@@ -452,10 +441,10 @@ public class SelectLevel : MonoBehaviour
     private bool Get_Level_Unlock_Status(int index)
     {
         PlayerPrefs.SetInt("Level 0", 1);
-        string text = "Level " + index;
-        if (PlayerPrefs.HasKey(text))
+        string key = "Level " + index;
+        if (PlayerPrefs.HasKey(key))
         {
-            if (PlayerPrefs.GetInt(text) == 1)
+            if (PlayerPrefs.GetInt(key) == 1)
             {
                 return true;
             }
@@ -465,10 +454,10 @@ public class SelectLevel : MonoBehaviour
         {
             if (index == 0)
             {
-                PlayerPrefs.SetInt(text, 1);
+                PlayerPrefs.SetInt(key, 1);
                 return true;
             }
-            PlayerPrefs.SetInt(text, 0);
+            PlayerPrefs.SetInt(key, 0);
             return false;
         }
     }
