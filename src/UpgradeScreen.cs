@@ -84,7 +84,7 @@ public class UpgradeScreen : MonoBehaviour
     private void OnGUI()
     {
         GUI.depth = 0;
-        if (GUI.Button(new Rect((float)(Screen.width - 110), 10f, 100f, 30f), "Reset points"))
+        if (GUI.Button(new Rect(Screen.width - 110, 10f, 100f, 30f), "Reset points"))
         {
             for (int i = 0; i < 9; i++)
             {
@@ -105,25 +105,25 @@ public class UpgradeScreen : MonoBehaviour
         this.Turn_Off_Font();
         if (this.selectedUpgrades != null)
         {
-            foreach (int current in this.selectedUpgrades)
+            foreach (int upgrade in this.selectedUpgrades)
             {
-                string key = "Car" + Globals.selectedCar + "-Upgrade-" + current;
+                string key = "Car" + Globals.selectedCar + "-Upgrade-" + upgrade;
                 PlayerPrefs.SetInt(key, 1);
-                this.upgrade_Fields[current].renderer.material.mainTexture = this.tex_Upgrade;
+                this.upgrade_Fields[upgrade].renderer.material.mainTexture = this.tex_Upgrade;
             }
         }
-        Hashtable hashtable = new Hashtable();
-        hashtable.Add("y", 1);
-        hashtable.Add("easyType", iTween.EaseType.easeOutExpo);
-        hashtable.Add("time", 1f);
-        hashtable.Add("isLocal", true);
-        iTween.MoveTo(base.gameObject, hashtable);
-        Hashtable hashtable2 = new Hashtable();
-        hashtable2.Add("y", 0);
-        hashtable2.Add("easyType", iTween.EaseType.easeOutExpo);
-        hashtable2.Add("time", 0.75f);
-        hashtable2.Add("isLocal", true);
-        iTween.MoveTo(base.transform.parent.FindChild("ScoreScreen").gameObject, hashtable2);
+        Hashtable tweenParams = new Hashtable();
+        tweenParams.Add("y", 1);
+        tweenParams.Add("easyType", iTween.EaseType.easeOutExpo);
+        tweenParams.Add("time", 1f);
+        tweenParams.Add("isLocal", true);
+        iTween.MoveTo(base.gameObject, tweenParams);
+        Hashtable scoreScreenTweenParams = new Hashtable();
+        scoreScreenTweenParams.Add("y", 0);
+        scoreScreenTweenParams.Add("easyType", iTween.EaseType.easeOutExpo);
+        scoreScreenTweenParams.Add("time", 0.75f);
+        scoreScreenTweenParams.Add("isLocal", true);
+        iTween.MoveTo(base.transform.parent.FindChild("ScoreScreen").gameObject, scoreScreenTweenParams);
         base.transform.parent.FindChild("ScoreScreen").GetComponent<ScoreScreen>().enabled = true;
         if (this.selectedUpgrades != null)
         {
@@ -182,10 +182,10 @@ public class UpgradeScreen : MonoBehaviour
 
     private bool Has_Upgrade(int index)
     {
-        string text = "Car" + Globals.selectedCar + "-Upgrade-" + index;
-        if (PlayerPrefs.HasKey(text))
+        string key = "Car" + Globals.selectedCar + "-Upgrade-" + index;
+        if (PlayerPrefs.HasKey(key))
         {
-            if (PlayerPrefs.GetInt(text) == 1)
+            if (PlayerPrefs.GetInt(key) == 1)
             {
                 return true;
             }
@@ -193,7 +193,7 @@ public class UpgradeScreen : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetInt(text, 0);
+            PlayerPrefs.SetInt(key, 0);
             return false;
         }
     }
