@@ -103,7 +103,7 @@ public class FollowCam : MonoBehaviour {
 		/// width 100 on a 1920×1080 screen gives 75 − 177.8 = −102.8.
 		/// </summary>
 		float Get_Aspect_Dif(float width) {
-				float dif = 0.75F * width - ((float) Screen.width / (float) Screen.height) * width;
+				float dif = 0.75F * width - ((float) Screen.width / Screen.height) * width;
 				
 				return dif;
 		}

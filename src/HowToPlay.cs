@@ -89,13 +89,13 @@ public class HowToPlay : MonoBehaviour
             {
                 scale = Screen.height / 2457.6f;
                 iHeight = 1512 * scale;
-                iWidth = (((float)settingsWindow.width / (float)settingsWindow.height) * iHeight);
+                iWidth = (((float)settingsWindow.width / settingsWindow.height) * iHeight);
             }
             else
             {
                 scale = Screen.width / 1536f;
                 iWidth = 1427 * scale;
-                iHeight = ((float)settingsWindow.height / (float)settingsWindow.width) * iWidth;
+                iHeight = ((float)settingsWindow.height / settingsWindow.width) * iWidth;
             }
 
             float offset = (Screen.width - iWidth) / 2;
@@ -124,9 +124,9 @@ public class HowToPlay : MonoBehaviour
                 float btnWidth = windowRect.width * (0.43658024f);
                 float btnHeight = windowRect.height * (0.12962963f);
 
-                float btnPrevX = windowRect.xMin + 43 * (windowRect.width / (float)howToPlayWindow.width);
-                float btnNextX = windowRect.xMax - 43 * (windowRect.width / (float)howToPlayWindow.width) - btnWidth;
-                float btnY = windowRect.yMax - 38 * (windowRect.height / (float)howToPlayWindow.height) - btnHeight;
+                float btnPrevX = windowRect.xMin + 43 * (windowRect.width / howToPlayWindow.width);
+                float btnNextX = windowRect.xMax - 43 * (windowRect.width / howToPlayWindow.width) - btnWidth;
+                float btnY = windowRect.yMax - 38 * (windowRect.height / howToPlayWindow.height) - btnHeight;
 
 
 
@@ -196,9 +196,9 @@ public class HowToPlay : MonoBehaviour
                 float btnWidth = windowRect.width * (0.43658024f);
                 float btnHeight = windowRect.height * (0.12962963f);
 
-                float btnPrevX = windowRect.xMin + 43 * (windowRect.width / (float)howToPlayWindow.width);
-                float btnNextX = windowRect.xMax - 43 * (windowRect.width / (float)howToPlayWindow.width) - btnWidth;
-                float btnY = windowRect.yMax - 38 * (windowRect.height / (float)howToPlayWindow.height) - btnHeight;
+                float btnPrevX = windowRect.xMin + 43 * (windowRect.width / howToPlayWindow.width);
+                float btnNextX = windowRect.xMax - 43 * (windowRect.width / howToPlayWindow.width) - btnWidth;
+                float btnY = windowRect.yMax - 38 * (windowRect.height / howToPlayWindow.height) - btnHeight;
 
 
 
@@ -251,7 +251,7 @@ public class HowToPlay : MonoBehaviour
             }
 
 
-            Rect exitButtonRect = new Rect(windowRect.xMax - (settingsExit.width) * correctionScale, windowRect.yMin - (((float)settingsExit.width / 2f) + 10) * correctionScale, ((settingsExit.width) * 1.4f) * correctionScale, ((settingsExit.height) * 1.4f) * correctionScale);
+            Rect exitButtonRect = new Rect(windowRect.xMax - (settingsExit.width) * correctionScale, windowRect.yMin - ((settingsExit.width / 2f) + 10) * correctionScale, ((settingsExit.width) * 1.4f) * correctionScale, ((settingsExit.height) * 1.4f) * correctionScale);
 
             if (GUI.RepeatButton(exitButtonRect, string.Empty, GUIStyle.none))
             {

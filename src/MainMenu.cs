@@ -181,11 +181,11 @@ public class MainMenu : MonoBehaviour
 
 		if(Screen.width > Screen.height)
 		{
-			scale = (float)Screen.height / 2048.0f;
+			scale = Screen.height / 2048.0f;
 		}
 		else
 		{
-			scale = (float)Screen.width / 1536.0f;
+			scale = Screen.width / 1536.0f;
 		}
 		
 		carButtonSize = new Vector2(1200 * scale, 600 * scale);
@@ -325,9 +325,9 @@ public class MainMenu : MonoBehaviour
 				Rect number = new Rect(car2Rect.center.x - 2.0f*scrWidth, car2Rect.center.y - scrHeight*0.5f ,scrWidth, scrHeight);
 				Rect number2 = new Rect(number.xMax,number.y,scrWidth, scrHeight);
 				Rect number3 = new Rect(number2.xMax,number.y,scrWidth, scrHeight);
-				int firstDigit = (int)(Globals.pointsToUnlockCar2/100);
-				int secondDigit = (int)((Globals.pointsToUnlockCar2 - firstDigit*100)/10);
-				int thirdDigit = (int)((Globals.pointsToUnlockCar2 - firstDigit*100)%10);
+				int firstDigit = Globals.pointsToUnlockCar2/100;
+				int secondDigit = (Globals.pointsToUnlockCar2 - firstDigit*100)/10;
+				int thirdDigit = (Globals.pointsToUnlockCar2 - firstDigit*100)%10;
 				GUI.DrawTexture(number,numbers[firstDigit]);
 				GUI.DrawTexture(number2,numbers[secondDigit]);
 				GUI.DrawTexture(number3,numbers[thirdDigit]);
@@ -379,20 +379,20 @@ public class MainMenu : MonoBehaviour
 			float scale; // the window's own, so the menu keeps its scale
 			if(Screen.width > Screen.height)
 			{
-				scale = (float)Screen.height/2457.6f;
+				scale = Screen.height/2457.6f;
 				setWindowHeight = 1932*scale;
-				setWindowWidth = ((float)settingsWindow.width/(float)settingsWindow.height)*setWindowHeight;
+				setWindowWidth = ((float)settingsWindow.width/settingsWindow.height)*setWindowHeight;
 			}
 			else
 			{
-				scale = (float)Screen.width/1536.0f;
+				scale = Screen.width/1536.0f;
 				setWindowWidth = 1427f*scale;
-				setWindowHeight = ((float)settingsWindow.height/(float)settingsWindow.width)*setWindowWidth;
+				setWindowHeight = ((float)settingsWindow.height/settingsWindow.width)*setWindowWidth;
 			}
 			
 			
 			float setWindowX = (Screen.width - setWindowWidth) * 0.5f;
-			Rect settingsRect = new Rect(setWindowX, (float)Screen.height/2f-settingsWindow.height/2*scale, setWindowWidth, setWindowHeight);
+			Rect settingsRect = new Rect(setWindowX, Screen.height/2f-settingsWindow.height/2*scale, setWindowWidth, setWindowHeight);
 			float settingsScale = settingsRect.height / 1932.0f;
 			if(!termsShown)
 			{
@@ -602,21 +602,21 @@ public class MainMenu : MonoBehaviour
 			{
 				if(Screen.width > Screen.height)
 				{
-					scale = (float)Screen.height/2457.6f;
+					scale = Screen.height/2457.6f;
 					setWindowHeight = 1932*scale;
-					setWindowWidth = ((float)settingsWindow.width/(float)settingsWindow.height)*setWindowHeight;
+					setWindowWidth = ((float)settingsWindow.width/settingsWindow.height)*setWindowHeight;
 				}
 				else
 				{
-					scale = (float)Screen.width/1536.0f;
+					scale = Screen.width/1536.0f;
 					setWindowWidth = 1427f*scale;
-					setWindowHeight = ((float)settingsWindow.height/(float)settingsWindow.width)*setWindowWidth;
+					setWindowHeight = ((float)settingsWindow.height/settingsWindow.width)*setWindowWidth;
 				}
 			
 			
 				setWindowX = (Screen.width - setWindowWidth) * 0.5f;
 				
-				settingsRect = new Rect(setWindowX, (float)Screen.height/2f-settingsWindow.height/2*scale, setWindowWidth, setWindowHeight);
+				settingsRect = new Rect(setWindowX, Screen.height/2f-settingsWindow.height/2*scale, setWindowWidth, setWindowHeight);
 				GUI.DrawTexture(settingsRect, settingsWindow);
 			
 				Rect settingsExit2 = new Rect(settingsRect.xMax-settingsExit.width*settingsScale, 
@@ -730,19 +730,19 @@ public class MainMenu : MonoBehaviour
 				float helpWindowWidth;
 				float scale; // the window's own, so the menu keeps its scale
 				if (Screen.width > Screen.height) {
-					scale = (float)Screen.height / 2457.6f;
+					scale = Screen.height / 2457.6f;
 					helpWindowHeight = 1512 * scale;
-					helpWindowWidth = ((float)howToPlayWindow.width / (float)howToPlayWindow.height) * helpWindowHeight;
+					helpWindowWidth = ((float)howToPlayWindow.width / howToPlayWindow.height) * helpWindowHeight;
 				} else {
-					scale = (float)Screen.width / 1536.0f;
+					scale = Screen.width / 1536.0f;
 					helpWindowWidth = 1427f * scale;
-					helpWindowHeight = ((float)howToPlayWindow.height / (float)howToPlayWindow.width) * helpWindowWidth;
+					helpWindowHeight = ((float)howToPlayWindow.height / howToPlayWindow.width) * helpWindowWidth;
 				}
 				
 				
 				float helpWindowX = (Screen.width - helpWindowWidth) * 0.5f;
 				
-				Rect helpRect = new Rect (helpWindowX, (float)Screen.height / 2f - (float)howToPlayWindow.height / 2f * scale - 200f * scale, helpWindowWidth, helpWindowHeight);
+				Rect helpRect = new Rect (helpWindowX, Screen.height / 2f - howToPlayWindow.height / 2f * scale - 200f * scale, helpWindowWidth, helpWindowHeight);
 
 				
 				GUI.DrawTexture (helpRect, howToPlayWindow);
@@ -1052,7 +1052,7 @@ public class MainMenu : MonoBehaviour
 
 	float Get_Aspect_Dif(float width)
 	{
-		float diff = 0.75f * width - ((float)Screen.width / (float)Screen.height) * width;
+		float diff = 0.75f * width - ((float)Screen.width / Screen.height) * width;
 		return diff;
 	}
 	

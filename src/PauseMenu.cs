@@ -72,7 +72,7 @@ public class PauseMenu : MonoBehaviour
 		float width = background.width*scale;
 		float height = background.height*scale;
 		float buttonWidth = (((float)resume.width)/background.width)*width*1.2f;
-		float buttonHeight = ((float)resume.height)/((float)background.height)*height;
+		float buttonHeight = ((float)resume.height)/background.height*height;
 		
 		backgroundRect = new Rect(Screen.width/2f - width/2f,Screen.height/2f - height/2f,width,height);
 		

@@ -64,7 +64,7 @@ public class PointCounter : MonoBehaviour
     {
         if(Screen.width>Screen.height)
         {
-            scale=(float)Screen.width/(float)2560;
+            scale=(float)Screen.width/2560;
         }
         else
         {
@@ -73,7 +73,7 @@ public class PointCounter : MonoBehaviour
 		
 // Point And Time Counter
         float width = scale*pointAndTimeCounter.width;
-		float height = width*((float)pointAndTimeCounter.height/(float)pointAndTimeCounter.width);
+		float height = width*((float)pointAndTimeCounter.height/pointAndTimeCounter.width);
 		
 		pointAndTimeRect = new Rect((-30)*scale,0,width,height);
 		
@@ -85,7 +85,7 @@ public class PointCounter : MonoBehaviour
 // Spring Counter
 		
 		float springCounterWidth = scale*springCounter.width;
-		float springCounterHeight = springCounterWidth*((float)springCounter.height/(float)springCounter.width);
+		float springCounterHeight = springCounterWidth*((float)springCounter.height/springCounter.width);
 		
         tenRect =new Rect(175*scale,215*scale,130*scale * 0.5f,183*scale*0.5f);
         oneRect =new Rect(tenRect.xMax,tenRect.yMin,tenRect.width, tenRect.height);
@@ -245,10 +245,10 @@ public class PointCounter : MonoBehaviour
 	public void Position()
     {
         ScreenSpaceAligner sSpace =(ScreenSpaceAligner)FindObjectOfType(typeof(ScreenSpaceAligner));
-        float textureSize = -0.1f*sSpace.pixelSize * (float)Screen.width/4f;
+        float textureSize = -0.1f*sSpace.pixelSize * Screen.width/4f;
         
         
-        float xPos = -(float)Screen.width/2f*sSpace.pixelSize - textureSize*3.5f;
+        float xPos = -Screen.width/2f*sSpace.pixelSize - textureSize*3.5f;
         float yPos = 0;
         base.transform.localPosition = new Vector3(xPos,yPos,0.5f + textureSize*2.5f);
     }

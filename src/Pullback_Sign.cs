@@ -9,8 +9,8 @@ public class Pullback_Sign : MonoBehaviour
 	{
 		guiTexture.enabled=true;
 
-		float wScale = (float)Screen.width/640f;
-		float hScale = (float)Screen.height/960f;
+		float wScale = Screen.width/640f;
+		float hScale = Screen.height/960f;
 		
 		guiTexture.pixelInset=new Rect(-256f/2f*wScale,150*hScale,256*wScale,256*hScale);
 	}

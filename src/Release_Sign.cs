@@ -7,8 +7,8 @@ public class Release_Sign : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		float wScale = (float)Screen.width/640f;
-		float hScale = (float)Screen.height/960f;
+		float wScale = Screen.width/640f;
+		float hScale = Screen.height/960f;
 		
 		guiTexture.pixelInset=new Rect(-256f/2f*wScale,0,256*wScale,256*hScale);
 	}

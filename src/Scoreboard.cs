@@ -154,7 +154,7 @@ public class Scoreboard : MonoBehaviour
 		heightAspect = (float)Screen.height / 2048;
 		if(width > Screen.width)
 		{
-			extraScaling = (float)Screen.width/width;
+			extraScaling = Screen.width/width;
 
 			width = Screen.width;
 			height = width/0.73964804f;
@@ -162,26 +162,26 @@ public class Scoreboard : MonoBehaviour
 			heightAspect = (float)Screen.width / 1536;
 		}
 		homeButtonHeight = height / 9.86f*1.2f;
-		homeButtonWidth = homeButtonHeight *((float)homeButton.width)/((float)homeButton.height);
+		homeButtonWidth = homeButtonHeight *homeButton.width/homeButton.height;
 		replayButtonHeight = height / 9.86f;
-		replayButtonWidth = replayButtonHeight *((float)replayButton.width)/((float)replayButton.height)*1.5352324f *1.1f;
+		replayButtonWidth = replayButtonHeight *replayButton.width/replayButton.height*1.5352324f *1.1f;
 		heightAspect = (float)Screen.height / 2048;
 		carButtonHeight = height / 3;
-		carButtonWidth = carButtonHeight * ((float)car1Tex.width) / ((float)car1Tex.height);
+		carButtonWidth = carButtonHeight * car1Tex.width / car1Tex.height;
 		tokenHeight = height / 14.31f;
 		upgradeButtonHeight = height / 8.782f;
 		numberHeight = height / 10.557f;
 		
-		numberWidth = numberHeight * ((float)numbers[0].width) / ((float)numbers[0].height);
+		numberWidth = numberHeight * numbers[0].width / numbers[0].height;
 		
 		upgradeNumberWidth = numberWidth * 0.4f * 1.015f;
 		upgradeNumberHeight = numberHeight *0.4f*1.43f;
-		upgradeButtonWidth = upgradeButtonHeight * ((float)upgradeButton.width) / ((float)upgradeButton.height);
+		upgradeButtonWidth = upgradeButtonHeight * upgradeButton.width / upgradeButton.height;
 		tokenWidth = height / 14.31f;
 		finalCelebrationWidth = width;
-		finalCelebrationHeight = width * ((float)scoreboardBackgroundNotFinishedBlue.height)/((float)scoreboardBackgroundNotFinishedBlue.width);
+		finalCelebrationHeight = width * scoreboardBackgroundNotFinishedBlue.height/scoreboardBackgroundNotFinishedBlue.width;
 		dnfWidth = width;
-		dnfHeight = width * ((float)scoreboardBackgroundNotFinishedBlue.height)/((float)scoreboardBackgroundNotFinishedBlue.width);
+		dnfHeight = width * scoreboardBackgroundNotFinishedBlue.height/scoreboardBackgroundNotFinishedBlue.width;
 	}
 
 	private int[] upgradeCost = new int[3];
@@ -593,9 +593,9 @@ public class Scoreboard : MonoBehaviour
 			
 			if(menuMode == 0)
 			{
-				GUI.DrawTexture(number100Rect, numbers[((int) earnedStars /100)]);
-				GUI.DrawTexture(number1Rect, numbers[(-1*((int) earnedStars /100)*100+ earnedStars) %10]);
-				GUI.DrawTexture(number10Rect, numbers[((int) earnedStars %100)/10]);
+				GUI.DrawTexture(number100Rect, numbers[earnedStars /100]);
+				GUI.DrawTexture(number1Rect, numbers[(-1*(earnedStars /100)*100+ earnedStars) %10]);
+				GUI.DrawTexture(number10Rect, numbers[(earnedStars %100)/10]);
 				                
 				onScoreboard = true;
 				
@@ -670,25 +670,25 @@ public class Scoreboard : MonoBehaviour
 			}
 
 			if(calculatedCogs){
-				if((int)IngameUIManager.Instance.number_Of_Stars/10 > 0)
+				if(IngameUIManager.Instance.number_Of_Stars/10 > 0)
 				{
-					GUI.DrawTexture(cogwheels4, orangeNumbers[(int) IngameUIManager.Instance.number_Of_Stars/10]);
+					GUI.DrawTexture(cogwheels4, orangeNumbers[IngameUIManager.Instance.number_Of_Stars/10]);
 				}
 				GUI.DrawTexture(cogwheels5, orangeNumbers[IngameUIManager.Instance.number_Of_Stars%10]);
 
 			}
 
 			if(springPower_Stars > 99 ) { springPower_Stars = 99;}
-							GUI.DrawTexture(springpower1, numbers[(int) GameGlobals.Instance.car.spring_Powers/10]);
-							GUI.DrawTexture(springpower2, numbers[(int) GameGlobals.Instance.car.spring_Powers%10]);
+							GUI.DrawTexture(springpower1, numbers[GameGlobals.Instance.car.spring_Powers/10]);
+							GUI.DrawTexture(springpower2, numbers[GameGlobals.Instance.car.spring_Powers%10]);
 
 				if( calculatedSpringPowers){
 
 
 					GUI.DrawTexture(springpower3, orangePlusSign);
-					if((int) springPower_Stars/10 > 0)
+					if(springPower_Stars/10 > 0)
 					{
-						GUI.DrawTexture(springpower4, orangeNumbers[(int) springPower_Stars/10]);
+						GUI.DrawTexture(springpower4, orangeNumbers[springPower_Stars/10]);
 					}
 					GUI.DrawTexture(springpower5, orangeNumbers[springPower_Stars%10]);
 				}
@@ -706,19 +706,19 @@ public class Scoreboard : MonoBehaviour
 
 
 				GUI.DrawTexture(time9, orangePlusSign);
-				if((int) timeConvertedToStars/10 > 0) 
+				if(timeConvertedToStars/10 > 0) 
 				{
-					GUI.DrawTexture(time10, orangeNumbers[(int) timeConvertedToStars/10]);
+					GUI.DrawTexture(time10, orangeNumbers[timeConvertedToStars/10]);
 					
 				}
-				GUI.DrawTexture(time11, orangeNumbers[(int) (timeConvertedToStars%10)]);
+				GUI.DrawTexture(time11, orangeNumbers[timeConvertedToStars%10]);
 				
 			}       
 			}else if(menuMode == 1)
 			{
-				GUI.DrawTexture(number100Rect, numbers[((int) upgradePoints /100)]);
-				GUI.DrawTexture(number1Rect, numbers[(-1*((int) upgradePoints /100)*100 + upgradePoints) %10]);
-				GUI.DrawTexture(number10Rect, numbers[((int) upgradePoints %100)/10]);
+				GUI.DrawTexture(number100Rect, numbers[upgradePoints /100]);
+				GUI.DrawTexture(number1Rect, numbers[(-1*(upgradePoints /100)*100 + upgradePoints) %10]);
+				GUI.DrawTexture(number10Rect, numbers[(upgradePoints %100)/10]);
 					
 					
 					GUIStyle upgradeButtonStyle = new GUIStyle();
@@ -919,8 +919,8 @@ public class Scoreboard : MonoBehaviour
 						{
 							num1 = 0; num10 = 0; num100 = 0;
 						}else{
-							num100 = (int) upgradeCost[i]/100;
-							num10 = (int)(upgradeCost[i] - num100*100)/10;
+							num100 = upgradeCost[i]/100;
+							num10 = (upgradeCost[i] - num100*100)/10;
 							num1 = upgradeCost[i] -(num100*100 + num10*10);
 						}
 						
@@ -959,13 +959,13 @@ public class Scoreboard : MonoBehaviour
 
 			int [] time = IngameUIManager.Instance.Get_Formatted_Time();
 
-			time3Tens = (int) time[0]/10;
+			time3Tens = time[0]/10;
 			time3Ones = time[0] % 10;
 			
-			time2Tens = (int) time[1]/10;
+			time2Tens = time[1]/10;
 			time2Ones = time[1] % 10;
 			
-			time1Tens = (int) time[2]/10;
+			time1Tens = time[2]/10;
 			time1Ones = time[2] % 10;
 
 			timeConvertedToStars = Get_Time_Converted_To_Stars();

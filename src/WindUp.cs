@@ -317,7 +317,7 @@ public class WindUp : MonoBehaviour {
 		// Disable the car collisions with the scene.
 		foreach (Collider c in parentTransform.GetComponentsInChildren<Collider>())
 		{
-			if(c != dummyTransform.collider)Physics.IgnoreCollision(dummyTransform.collider, c as Collider);
+			if(c != dummyTransform.collider)Physics.IgnoreCollision(dummyTransform.collider, c);
 		}		
 					StartCoroutine(Show_Help());
 		carCam.Init(parentTransform, startPoint);
