@@ -61,9 +61,9 @@ public class FlybyCamera : MonoBehaviour
     {
         GUI.depth = 0;
 
-        float scale = 258f * (Screen.width / 1536f);
-        float scale1 = 249f * (Screen.width / 1536f);
-        skipRect = new Rect(Screen.width - scale * 1.1f, Screen.height - scale1 * 1.1f, scale, scale1);
+        float skipWidth = 258f * (Screen.width / 1536f);
+        float skipHeight = 249f * (Screen.width / 1536f);
+        skipRect = new Rect(Screen.width - skipWidth * 1.1f, Screen.height - skipHeight * 1.1f, skipWidth, skipHeight);
 
 
         if (GUI.RepeatButton(skipRect, string.Empty, GUIStyle.none))

@@ -72,16 +72,16 @@ public class IngameUIManager : MonoBehaviour {
 		seconds = seconds%60;
 
 		//millisecond is calculated with the above calculated timer
-		int millisnisisi = Convert.ToInt32(timer*1000);
+		int milliseconds = Convert.ToInt32(timer*1000);
 		//calculate the hundredths of a second
-		millisnisisi = millisnisisi % 1000;
-		millisnisisi = millisnisisi / 10;
+		milliseconds = milliseconds % 1000;
+		milliseconds = milliseconds / 10;
 
 
 		int[] public_timer = new int[3];
 		public_timer[0] = minutes;
 		public_timer[1] = seconds;
-		public_timer[2] = millisnisisi;
+		public_timer[2] = milliseconds;
         
         //return an array 
         return public_timer;

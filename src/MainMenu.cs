@@ -583,10 +583,10 @@ public class MainMenu : MonoBehaviour
 					GUI.DrawTexture(new Rect(touchRect.xMax - onWidth*1.05f, touchRect.yMin+onHeight*0.1f, onWidth, onHeight), settingsOn);
 				}
 				
-				Rect settingsRect2 = new Rect(settingsRect.xMax-settingsExit.width*settingsScale, settingsRect.yMin - (settingsExit.width*0.5f+10)*settingsScale, settingsExit.width*1.4f*settingsScale, settingsExit.height*1.4f*settingsScale);
-				if(GUI.RepeatButton(settingsRect2, string.Empty, GUIStyle.none))
+				Rect settingsExitRect = new Rect(settingsRect.xMax-settingsExit.width*settingsScale, settingsRect.yMin - (settingsExit.width*0.5f+10)*settingsScale, settingsExit.width*1.4f*settingsScale, settingsExit.height*1.4f*settingsScale);
+				if(GUI.RepeatButton(settingsExitRect, string.Empty, GUIStyle.none))
 				{	
-					GUI.DrawTexture(settingsRect2, settingsExitDown);
+					GUI.DrawTexture(settingsExitRect, settingsExitDown);
 					if(Input.GetMouseButtonUp(0))
 					{
 						AudioPlayer.Instance.Play("CarSelect");
@@ -595,7 +595,7 @@ public class MainMenu : MonoBehaviour
 				}
 				else
 				{
-					GUI.DrawTexture(settingsRect2, settingsExit);
+					GUI.DrawTexture(settingsExitRect, settingsExit);
 				}
 			}
 			else
@@ -624,12 +624,12 @@ public class MainMenu : MonoBehaviour
 				settingsExit.width*1.4f*settingsScale,
 				settingsExit.height*1.4f*settingsScale);
 			
-				GUIStyle ss = new GUIStyle();
-				ss.wordWrap = true;
-				ss.font = termsFontDevices;
+				GUIStyle termsStyle = new GUIStyle();
+				termsStyle.wordWrap = true;
+				termsStyle.font = termsFontDevices;
 				if(bHalfFont)
 				{
-					ss.fontSize = 16;
+					termsStyle.fontSize = 16;
 				}
 				GUILayout.BeginArea(new Rect(setWindowX + 60*settingsScale, 
 					settingsRect.yMin + 220 * settingsScale, 
@@ -640,7 +640,7 @@ public class MainMenu : MonoBehaviour
 				    GUILayout.Height (setWindowHeight - 360*settingsScale));
 				
 				termsText.guiText.text = termsString;
-				GUILayout.Label (termsText.guiText.text, ss);
+				GUILayout.Label (termsText.guiText.text, termsStyle);
 				
 				GUILayout.EndScrollView ();
 				GUILayout.EndArea ();

@@ -176,16 +176,16 @@ public class PointCounter : MonoBehaviour
         }
         
         float fraction = GameGlobals.Instance.car.windupTime/GameGlobals.Instance.car.MAX_WINDUP_TIME;
-        float real = fraction*maxLights;
+        float litLights = fraction*maxLights;
 		
-		real = Mathf.Round (real);
-		if(real > maxLights)
+		litLights = Mathf.Round (litLights);
+		if(litLights > maxLights)
         {
-            real=maxLights; 
+            litLights=maxLights; 
         }
 
-        if(real>0)
-		    GUI.DrawTexture(springOMeterRect2, springLights[((int)real)-1]);
+        if(litLights>0)
+		    GUI.DrawTexture(springOMeterRect2, springLights[((int)litLights)-1]);
 		
         if(PauseMenu.Instance.isPaused)
         {
