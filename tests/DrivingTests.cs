@@ -1,4 +1,4 @@
-// Issue 6: once let go, the car drives level scene 2 by its own scripts.
+// Once let go, the car drives level scene 2 by its own scripts.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;

@@ -1,7 +1,7 @@
 using System.Globalization;
 using Xunit;
 
-// The end of a level (issue 7): finish, scoreboard, upgrades, leaving, failed level. Each run starts
+// The end of a level: finish, scoreboard, upgrades, leaving, failed level. Each run starts
 // at scene 0 (the level selection sets Globals.numberOfLevels) and races level 0 unless it says.
 public class FinishTests
 {

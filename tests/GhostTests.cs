@@ -1,4 +1,4 @@
-// Issue 8: each time the car is let go, the previous attempt is replayed by a ghost car beside it.
+// Each time the car is let go, the previous attempt is replayed by a ghost car beside it.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;

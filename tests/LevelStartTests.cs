@@ -1,4 +1,4 @@
-// Issue 5: the level scenes as a race starts (car spawn, intro camera, wind-up, let go, pause, Escape).
+// The level scenes as a race starts (car spawn, intro camera, wind-up, let go, pause, Escape).
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;

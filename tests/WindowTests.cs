@@ -1,4 +1,4 @@
-// Issue 9: window changes, app pause, the 3D HUD, the blob shadow and the sound effects.
+// Window changes, app pause, the 3D HUD, the blob shadow and the sound effects.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
